@@ -1,0 +1,26 @@
+using UnityEngine;
+using System.Collections.Generic;
+using UnityEngine.UI;
+using System;
+
+
+/// <summary>
+/// Holds references for the friends' leaderboard strip: the content area, layout group and row
+/// prefab.
+/// </summary>
+public class FBLeaderboardManager : SingletonMonoBehaviour<FBLeaderboardManager> {
+	public RectTransform content;
+	public HorizontalLayoutGroup contentGroup;
+	
+	public GameObject prefab;
+
+	public List<FBFriendLeaderboardObject> fbFriends;
+	public DateTime dateToActivate;
+
+	bool initialized = false;
+
+    public void Initialize()
+    {
+
+    }
+}
