@@ -79,7 +79,15 @@ namespace DG.Tweening
             TweenManager.Remove(this);
             if (withCallbacks && onComplete != null)
             {
-                onComplete();
+                // Like the library, an error in a callback is logged and the tweens go on.
+                try
+                {
+                    onComplete();
+                }
+                catch (Exception e)
+                {
+                    PlayerLoop.LogException(e);
+                }
             }
         }
     }

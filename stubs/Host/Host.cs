@@ -100,8 +100,14 @@ namespace UnityHost
             }
         }
 
+        /// <summary>
+        /// Whether the game has quit (the back key on the start screen, or Quit).
+        /// </summary>
+        public static bool HasQuit { get; private set; }
+
         public static void Quit()
         {
+            HasQuit = true;
             foreach (MonoBehaviour mb in UnityEngine.Object.FindLive<MonoBehaviour>())
             {
                 if (mb.gameObject.activeInHierarchy)
@@ -121,6 +127,7 @@ namespace UnityHost
         public static void Reset()
         {
             PlayerLoop.Clear();
+            HasQuit = false;
             Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         }
     }

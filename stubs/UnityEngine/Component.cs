@@ -27,6 +27,17 @@ namespace UnityEngine
             set { owner.name = value; }
         }
 
+        public string tag
+        {
+            get { return owner.tag; }
+            set { owner.tag = value; }
+        }
+
+        public bool CompareTag(string value)
+        {
+            return owner.CompareTag(value);
+        }
+
         public T GetComponent<T>()
         {
             return owner.GetComponent<T>();

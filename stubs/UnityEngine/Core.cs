@@ -131,6 +131,14 @@ namespace UnityEngine
         public static NetworkReachability internetReachability { get; internal set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 
         /// <summary>
+        /// Ends the game: scripts get OnApplicationQuit and the player stops.
+        /// </summary>
+        public static void Quit()
+        {
+            UnityHost.Host.Quit();
+        }
+
+        /// <summary>
         /// A phone would open the page or mail client; the player prints where it would go.
         /// </summary>
         public static void OpenURL(string url)

@@ -29,6 +29,13 @@ namespace UnityEngine
             Attach(new Transform(), false);
         }
 
+        public string tag { get; set; } = "Untagged";
+
+        public bool CompareTag(string value)
+        {
+            return tag == value;
+        }
+
         public Transform transform
         {
             get { return (Transform)components[0]; }

@@ -4,6 +4,7 @@
 using System;
 using System.IO;
 using System.Net.Http;
+using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
 
@@ -156,6 +157,11 @@ namespace UnityEngine.Networking
             catch (TaskCanceledException)
             {
                 error = "Request timeout";
+            }
+            catch (HttpRequestException e) when (e.InnerException is SocketException)
+            {
+                bool unknownHost = ((SocketException)e.InnerException).SocketErrorCode == SocketError.HostNotFound;
+                error = unknownHost ? "Cannot resolve destination host" : "Cannot connect to destination host";
             }
             catch (Exception e)
             {

@@ -169,6 +169,7 @@ namespace UnityEngine
         {
             var copy = new GameObject(source.name, true);
             copy.activeSelfFlag = source.activeSelfFlag;
+            copy.tag = source.tag;
             map[source] = copy;
             foreach (Component c in source.components)
             {
