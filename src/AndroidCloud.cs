@@ -44,6 +44,7 @@ public class AndroidCloud : SingletonMonoBehaviour<AndroidCloud> {
 		((PlayGamesPlatform)Social.Active).SavedGame.OpenWithManualConflictResolution(SAVED_GAME_NAME, DataSource.ReadCacheOrNetwork, true, ResolveConflict, OnSavedGameOpened);
 
 		initialized = true;
+		isInitialized = true;
 	}
 
 	void BuildDictionary () {

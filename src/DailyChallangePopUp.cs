@@ -328,7 +328,7 @@ public class DailyChallangePopUp : PanelPopup
         }
         // For example, 3725 seconds gives 1 hour.
         int hours = totalSeconds / 60 / 60;
-        int minutes = (totalSeconds - hours * 60) / 60;
+        int minutes = (totalSeconds - hours * 60 * 60) / 60;
         int seconds = (totalSeconds - hours * 60 * 60) - minutes * 60;
         TimeSpan ts = new TimeSpan(hours, minutes, seconds);
         if (DailyChallengeManager.Instance.SavedMission.IsActive)

@@ -21,6 +21,14 @@ public class FBLeaderboardManager : SingletonMonoBehaviour<FBLeaderboardManager>
 
     public void Initialize()
     {
-
+        if (initialized)
+            return;
+        initialized = true;
+        foreach (FacebookUser user in FBManager.Instance.fbUsers)
+        {
+            FBFriendLeaderboardObject friend = Instantiate(prefab, content).GetComponent<FBFriendLeaderboardObject>();
+            friend.Initialize(user);
+            fbFriends.Add(friend);
+        }
     }
 }

@@ -55,12 +55,19 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
         currentGameState = next;
         stateChangeFrame = Time.frameCount;
         stateTask++;
+        bool runEnded = next == GameState.Result && runToRecord;
+        if (runEnded)
+        {
+            runToRecord = false;
+            StatisticsManager.Instance.EndRun();
+            MissionManager.Instance.Evaluate();
+        }
         OpenPanels(next);
         if (OnGameStateChanged != null)
         {
             OnGameStateChanged(previous, next);
         }
-        if (next == GameState.Result && runToRecord)
+        if (runEnded)
         {
             RecordRun();
         }
@@ -114,15 +121,13 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
     }
 
     /// <summary>
-    /// The run is over: it is recorded, the mission evaluated, and a new high score is celebrated
-    /// over the result screen.
+    /// The run, counted when it ended, is shown: its score, the mission evaluated, and a new high
+    /// score celebrated over the result screen.
     /// </summary>
     void RecordRun()
     {
-        runToRecord = false;
         StatisticsManager stats = StatisticsManager.Instance;
-        stats.EndRun();
-        MissionManager.Instance.Evaluate();
+        stats.LastScore = stats.Score;
         Mission mission = MissionManager.Instance.CurrentMission;
         AnalyticsManager.Instance.LogEndOfRunEvent(stats.Score, mission != null ? mission.Description : null,
             Enum.GetName(typeof(CharacterType), stats.CurrentCharacterID));

@@ -203,7 +203,7 @@ public class LeaderBoardPanel : PanelPopup {
         List<FacebookUser> tmpallUsers = new List<FacebookUser>(allUsers);
         tmpallUsers.RemoveAt(indexOfMyCharacter);
 
-        if (tmpallUsers[0].score < allUsers[indexOfMyCharacter].fbldb.score && !StatisticsManager.Instance.IsDailyCompleted && StatisticsManager.Instance.IsLeaderBoardShown) {
+        if (tmpallUsers[0].score < allUsers[indexOfMyCharacter].fbldb.score && !StatisticsManager.Instance.IsDailyChallengeCompleted && StatisticsManager.Instance.IsLeaderBoardShown) {
             StatisticsManager.Instance.Coins += OnlineSettingsManager.Settings.DailyChallengeCandyReward;
             StatisticsManager.Instance.Headstarts += OnlineSettingsManager.Settings.DailyChallengeHeadStartReward;
             StatisticsManager.Instance.ReviveTokens += OnlineSettingsManager.Settings.DailyChallengeReviveReward;

@@ -475,7 +475,7 @@ public class ResultPanel : PanelBase
         {
             ProposalManager.Instance.ReleaseTryCharacter();
         }
-        if (isTryCharacterActive)
+        if (StatisticsManager.Instance.IsTryCharacterActive)
         {
             var analyticContent = new Dictionary<string, object>
             {
@@ -1228,17 +1228,16 @@ public class ResultPanel : PanelBase
 
        
 
-        // Splits a second count into h/m/s. The minutes line subtracts hours*60, not hours*3600,
-        // so it is only exact below one hour: 125 s gives 0 h, 2 min, 5 s.
+        // Splits a second count into h/m/s: 125 s gives 0 h, 2 min, 5 s.
         int hours = time / 60 / 60;
-        int minutes = (time - hours * 60) / 60;
+        int minutes = (time - hours * 60 * 60) / 60;
         int sec = (time - hours * 60 * 60 - minutes * 60);
 
         TimeSpan ts = new TimeSpan(hours, minutes, sec);
 
         // The TimeSpan is built from the parts above, so the label shows exactly what that split
         // produced.
-        FreeGiftTimerLabel.text = string.Format("{0:HH:mm:ss}", ts);
+        FreeGiftTimerLabel.text = string.Format("{0:hh\\:mm\\:ss}", ts);
 
        
 
@@ -1267,12 +1266,12 @@ public class ResultPanel : PanelBase
         // Same h/m/s split as the free chest timer. Below one hour, 3599 s gives 0 h, 59 min, 59
         // s.
         int hours = time / 60 / 60;
-        int minutes = (time - hours * 60) / 60;
+        int minutes = (time - hours * 60 * 60) / 60;
         int sec = (time - hours * 60 * 60 - minutes * 60);
 
         TimeSpan ts = new TimeSpan(hours, minutes, sec);
 
-        NextMissionTimerLabel.text = string.Format("{0:HH:mm:ss}", ts);
+        NextMissionTimerLabel.text = string.Format("{0:hh\\:mm\\:ss}", ts);
 
         // When the mission timer reaches zero, the timer proposal is replaced in selectedProposals
         // by MissionProgress, so later lookups find the progress entry. It is shown after the 0.5

@@ -127,6 +127,7 @@ namespace UnityHost
         public static void Reset()
         {
             PlayerLoop.Clear();
+            DG.Tweening.TweenManager.Clear();
             HasQuit = false;
             Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         }

@@ -231,7 +231,12 @@ namespace UnityEngine
             foreach (Transform child in transform.children.ToArray())
                 child.gameObject.DestroyNow();
             foreach (Component c in components.ToArray())
-                c.DestroyNow();
+            {
+                if (c is Transform)
+                    c.destroyed = true;
+                else
+                    c.DestroyNow();
+            }
             Transform parent = transform.parentTransform;
             if (parent != null)
                 parent.children.Remove(transform);

@@ -1,0 +1,87 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Facebook.Unity;
+using UnityEngine;
+
+/// <summary>
+/// Facebook log-in with its one-time reward, the player's own FacebookUser, the friends, and the
+/// fake users that fill the daily leaderboard while logged out.
+/// </summary>
+public class FBManager : SingletonMonoBehaviour<FBManager>
+{
+    [SerializeField] private string[] fakeNames;
+
+    public List<FacebookUser> fbUsers = new List<FacebookUser>();
+    public List<FacebookUser> elegibleFBusers = new List<FacebookUser>();
+    public List<FacebookUser> fakeFBUsers = new List<FacebookUser>();
+
+    /// <summary>
+    /// The player: a local user named "You" until logged in, then the Facebook user.
+    /// </summary>
+    public FacebookUser FBUser { get; private set; }
+
+    /// <summary>
+    /// Fake scores are seeded by today's date, so they stay the same all day; each fake user
+    /// shows one of the characters in turn.
+    /// </summary>
+    protected override void Awake()
+    {
+        base.Awake();
+        System.Random random = new System.Random(DateTime.Today.Year * 1000 + DateTime.Today.DayOfYear);
+        for (int i = 0; i < fakeNames.Length; i++)
+        {
+            fakeFBUsers.Add(new FacebookUser(null, fakeNames[i], random.Next(20, 301), null, false, -1, i % ShopManager.Instance.AvailableCharacters.Count));
+        }
+        FBUser = new FacebookUser(null, "You", StatisticsManager.Instance.DailyScore, null, false, -1, -1);
+    }
+
+    public void FBLogIn()
+    {
+        FB.LogInWithReadPermissions(new List<string> { "public_profile", "user_friends" }, OnLogIn);
+    }
+
+    private void OnLogIn(ILoginResult result)
+    {
+        if (FB.IsLoggedIn)
+        {
+            FB.API("/me", HttpMethod.GET, OnMe);
+        }
+    }
+
+    /// <summary>
+    /// The first log-in ever grants the Facebook reward; IsFacebookGiftCloudSaved keeps it to once.
+    /// </summary>
+    private void OnMe(IGraphResult result)
+    {
+        if (result.Error != null)
+        {
+            return;
+        }
+        string id = (string)result.ResultDictionary["id"];
+        FBUser = new FacebookUser(id, (string)result.ResultDictionary["name"], StatisticsManager.Instance.DailyScore, "https://graph.facebook.com/" + id + "/picture", false, -1, -1);
+        fbUsers = new List<FacebookUser> { FBUser };
+        CheckFBUsersAvailability();
+
+        if (StatisticsManager.Instance.IsFacebookGiftCloudSaved != 1)
+        {
+            StatisticsManager.Instance.Coins += OnlineSettingsManager.Settings.fbRewardCandies;
+            StatisticsManager.Instance.Headstarts += OnlineSettingsManager.Settings.fbRewardHeadStart;
+            StatisticsManager.Instance.ReviveTokens += OnlineSettingsManager.Settings.fbRewardRevives;
+            StatisticsManager.Instance.IsFacebookGiftCloudSaved = 1;
+        }
+        FacebookScorePicker.Instance.GetScores();
+    }
+
+    /// <summary>
+    /// The friends other than the player; with none, the fake users stand in as rivals.
+    /// </summary>
+    public void CheckFBUsersAvailability()
+    {
+        elegibleFBusers = fbUsers.Where(user => user != FBUser).ToList();
+        if (elegibleFBusers.Count == 0)
+        {
+            elegibleFBusers.AddRange(fakeFBUsers);
+        }
+    }
+}

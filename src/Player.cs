@@ -1,0 +1,6 @@
+/// <summary>
+/// A friend on the games platform (only counted; no member is read).
+/// </summary>
+public class Player
+{
+}
