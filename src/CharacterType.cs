@@ -4,7 +4,7 @@
 /// </summary>
 public enum CharacterType
 {
-    JellyBean = 0,
+    GumDrop = 0,
     SmellyCat = 1,
     Cupcake = 2,
     Marshmallow = 3,

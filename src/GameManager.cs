@@ -16,7 +16,7 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
     /// <summary>
     /// Seconds between a crash and the save-me offer.
     /// </summary>
-    [SerializeField] private float crashDelay = 0.5f;
+    [SerializeField] private float crashDelay = 0.3f;
 
     private GameState currentGameState = GameState.TapToStart;
     private bool runToRecord;

@@ -210,7 +210,7 @@ namespace UnityEngine
 
         static bool Serialized(FieldInfo f)
         {
-            if (f.IsNotSerialized || f.IsInitOnly || typeof(Delegate).IsAssignableFrom(f.FieldType))
+            if (f.IsDefined(typeof(NonSerializedAttribute)) || f.IsInitOnly || typeof(Delegate).IsAssignableFrom(f.FieldType))
                 return false;
             return f.DeclaringType.Assembly == engine || f.IsPublic || f.IsDefined(typeof(SerializeField), true);
         }
