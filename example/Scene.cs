@@ -38,6 +38,8 @@ namespace Example
             BuildCamera(root);
             Set(Add<OnlineSettingsManager>("OnlineSettingsManager", root), "baseUrl", SettingsUrl);
             Add<AnalyticsManager>("AnalyticsManager", root);
+            Add<AudioManager>("AudioManager", root);
+            Add<NotifyManager>("NotifyManager", root);
             BuildShop(root);
             BuildScoreManager(root);
             Set(Add<FBManager>("FBManager", root), "fakeNames", new[] { "Mia", "Leo", "Zoe", "Max", "Ivy" });
@@ -194,6 +196,15 @@ namespace Example
             return panel;
         }
 
+        /// <summary>
+        /// The proposals that a tap acts on; the others only show a text.
+        /// </summary>
+        static readonly ProposalMenuType[] Actions =
+        {
+            ProposalMenuType.AdToCoins, ProposalMenuType.FreeGift, ProposalMenuType.RouletteSpin, ProposalMenuType.MissionClaim,
+            ProposalMenuType.TryForFree, ProposalMenuType.BuyTriedCharacter, ProposalMenuType.RateUs
+        };
+
         static PanelBase ResultPanel()
         {
             GameObject prefab = Host.Prefab("ResultPanel");
@@ -222,7 +233,10 @@ namespace Example
                 Proposal proposal = Add<Proposal>(type.ToString(), rows);
                 Transform p = proposal.transform;
                 Set(proposal, "type", type);
-                Set(proposal, "button", Add<Button>(type + "Button", p));
+                if (Array.IndexOf(Actions, type) >= 0)
+                {
+                    Set(proposal, "button", Add<Button>(type + "Button", p));
+                }
                 Set(proposal, "label", Add<TextMeshProUGUI>(type + "Label", p));
                 if (type == ProposalMenuType.TryForFree || type == ProposalMenuType.BuyTriedCharacter)
                 {

@@ -33,6 +33,27 @@ public class Character : MonoBehaviour
         startPosition = transform.position;
     }
 
+    void OnEnable()
+    {
+        GameManager.OnGameStateChanged += GameManager_OnGameStateChanged;
+    }
+
+    void OnDisable()
+    {
+        GameManager.OnGameStateChanged -= GameManager_OnGameStateChanged;
+    }
+
+    /// <summary>
+    /// Back in the game after a crash (a revive), the character flies on.
+    /// </summary>
+    void GameManager_OnGameStateChanged(GameState previous, GameState next)
+    {
+        if (next == GameState.Game)
+        {
+            IsCrashed = false;
+        }
+    }
+
     /// <summary>
     /// Back to the start of the level for a new run.
     /// </summary>
