@@ -33,11 +33,32 @@ namespace Example
         }
 
         /// <summary>
+        /// The panels a touch reaches: the topmost popup covers everything beneath it.
+        /// </summary>
+        static List<Transform> Reachable()
+        {
+            var panels = new List<Transform>();
+            foreach (Transform panel in Screen)
+            {
+                if (panel.GetComponent<PanelPopup>() != null)
+                {
+                    panels.Clear();
+                }
+                panels.Add(panel);
+            }
+            return panels;
+        }
+
+        /// <summary>
         /// The buttons a person can tap now; when names repeat, the topmost panel's comes last.
         /// </summary>
         public static List<Button> Buttons()
         {
-            var buttons = new List<Button>(Screen.GetComponentsInChildren<Button>());
+            var buttons = new List<Button>();
+            foreach (Transform panel in Reachable())
+            {
+                buttons.AddRange(panel.GetComponentsInChildren<Button>());
+            }
             return buttons.FindAll(b => b.isActiveAndEnabled && b.interactable);
         }
 
@@ -102,9 +123,9 @@ namespace Example
                     }
                 }
                 var names = new List<string>();
-                foreach (Button button in panel.GetComponentsInChildren<Button>())
+                foreach (Button button in Buttons())
                 {
-                    if (button.isActiveAndEnabled && button.interactable)
+                    if (button.transform.IsChildOf(panel))
                     {
                         names.Add(button.name);
                     }

@@ -94,6 +94,16 @@ namespace UnityEngine
                 go.Activate(true);
         }
 
+        public bool IsChildOf(Transform parent)
+        {
+            for (Transform t = this; t != null; t = t.parentTransform)
+            {
+                if (t == parent)
+                    return true;
+            }
+            return false;
+        }
+
         public int childCount
         {
             get { return children.Count; }
