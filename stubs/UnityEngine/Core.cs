@@ -102,14 +102,12 @@ namespace UnityEngine
 
         public static string version { get; internal set; } = "1.0";
 
+        /// <summary>
+        /// The player stands in for an Android phone.
+        /// </summary>
         public static RuntimePlatform platform
         {
-            get
-            {
-                if (RuntimeInformation.IsOSPlatform(OSPlatform.Windows))
-                    return RuntimePlatform.WindowsPlayer;
-                return RuntimeInformation.IsOSPlatform(OSPlatform.OSX) ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer;
-            }
+            get { return RuntimePlatform.Android; }
         }
 
         public static SystemLanguage systemLanguage

@@ -1,0 +1,237 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Text.RegularExpressions;
+using Example;
+using Facebook.Unity;
+using GooglePlayGames.BasicApi.SavedGame;
+using Newtonsoft.Json;
+using UnityEngine;
+using UnityHost;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class MetaTests : GameFixture
+    {
+        static void CloseSaveMe()
+        {
+            Tap("closeButton");
+        }
+
+        [Fact]
+        public void SettingsSwitchesFlipStateAndLabels()
+        {
+            Tap("settingsButton");
+            Tap("Sound");
+            Tap("Music");
+            Tap("Notify");
+            Assert.False(AudioManager.Instance.IsSoundsEnabled);
+            Assert.False(AudioManager.Instance.IsMusicEnabled);
+            Assert.False(NotifyManager.Instance.IsLocalNotificationsEnable);
+            Assert.Equal(0, PlayerPrefs.GetInt("SoundsEnabled"));
+            Assert.Contains("SoundLabel: SOUND: OFF", Screen);
+            Assert.Contains("MusicLabel: MUSIC: OFF", Screen);
+            Assert.Contains("NotifyLabel: NOTIFICATIONS: OFF", Screen);
+            Tap("Sound");
+            Assert.True(AudioManager.Instance.IsSoundsEnabled);
+            Assert.Contains("SoundLabel: SOUND: ON", Screen);
+        }
+
+        [Fact]
+        public void RestoreAsksTheStoreOnlyOnce()
+        {
+            TextWriter console = Console.Out;
+            var log = new StringWriter();
+            Console.SetOut(log);
+            try
+            {
+                Tap("settingsButton");
+                Tap("Restore");
+                int answers = Regex.Matches(log.ToString(), "Universal callback").Count;
+                Tap("Restore");
+                Assert.True(answers > 0);
+                Assert.True(Stats.IsPurchaseRestored);
+                Assert.Equal(answers, Regex.Matches(log.ToString(), "Universal callback").Count);
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+        }
+
+        [Fact]
+        public void FourTapsOnVersionOpenDeveloperPopup()
+        {
+            Tap("settingsButton");
+            for (int i = 0; i < 3; i++)
+            {
+                Tap("version");
+            }
+            Assert.DoesNotContain("[DevInfoPopUp]", Screen);
+            Tap("version");
+            string screen = Screen;
+            Assert.Contains("[DevInfoPopUp]", screen);
+            Assert.Contains("Version: " + Application.version, screen);
+            Assert.Contains("Device: " + SystemInfo.deviceModel, screen);
+            Assert.Contains("Settings: " + OnlineSettingsManager.Settings.Name, screen);
+        }
+
+        [Fact]
+        public void NewHighScoreShowsPopupOverResultAndCloseReturnsToResult()
+        {
+            PlayAndCrash(10f);
+            CloseSaveMe();
+            string screen = Screen;
+            Assert.Contains("[ResultPanel]", screen);
+            Assert.Contains("[HighscorePanelPopup]", screen);
+            Assert.Contains("highScoreLabel: 10", screen);
+            Tap("closeButton");
+            Assert.Equal(GameState.Result, State);
+            Assert.DoesNotContain("[HighscorePanelPopup]", Screen);
+        }
+
+        [Fact]
+        public void HighScoreShareWritesTheImage()
+        {
+            PlayAndCrash(10f);
+            CloseSaveMe();
+            Tap("shareButton");
+            string shared = Path.Combine(DataPath, "shared");
+            Assert.True(Directory.Exists(shared), "nothing shared");
+            byte[] png = File.ReadAllBytes(Directory.GetFiles(shared, "share_image.png", SearchOption.AllDirectories).Single());
+            Assert.Equal(new byte[] { 0x89, 0x50, 0x4E, 0x47 }, png.Take(4).ToArray());
+        }
+
+        [Fact]
+        public void DailyChallengeButtonShowsMissionAndTimer()
+        {
+            Tap("dailyChallengeButton");
+            string screen = Screen;
+            Assert.Contains("[DailyChallangePopUp]", screen);
+            Assert.Contains("descText: " + LocalisationManager.Instance.GetTextByKey("ui.popup.activedaily"), screen);
+            Assert.Matches("timerLabel: " + LocalisationManager.Instance.GetTextByKey("ui.popup.daily") + @"23:59:\d\d", screen);
+            Transform content = Editor.Get<Transform>(UIManager.Instance.GetModal<DailyChallangePopUp>(), "content");
+            Assert.Equal((int)DailyChallengeManager.Instance.SavedMission.Objectives.Last().Value, content.childCount);
+        }
+
+        [Fact]
+        public void LeaderboardRanksByScoreAndRewardsOncePerDay()
+        {
+            Settings settings = OnlineSettingsManager.Settings;
+            Stats.HighScore = settings.minimumScoreToDaily;
+            Stats.SessionHighScore = 1;
+            PlayAndCrash(305f);
+            int coins = Stats.Coins, headstarts = Stats.Headstarts, revives = Stats.ReviveTokens;
+            CloseSaveMe();
+            Assert.Contains("[LeaderBoardPanel]", Screen);
+            Transform rows = Editor.Get<RectTransform>(UIManager.Instance.GetModal<LeaderBoardPanel>(), "playerParent");
+            List<int> scores = rows.GetComponentsInChildren<FBFriendLeaderboardObject>().Select(r => r.score).ToList();
+            Assert.Equal(scores.OrderByDescending(s => s), scores);
+            Assert.Equal(Stats.DailyScore, scores[0]);
+            Assert.Equal(coins + settings.DailyChallengeCandyReward, Stats.Coins);
+            Assert.Equal(headstarts + settings.DailyChallengeHeadStartReward, Stats.Headstarts);
+            Assert.Equal(revives + settings.DailyChallengeReviveReward, Stats.ReviveTokens);
+
+            Tap("closeButton");
+            Tap("closeButton");
+            Tap("HomeButton");
+            coins = Stats.Coins;
+            Tap("leaderboardButton");
+            Assert.Contains("[LeaderBoardPanel]", Screen);
+            Assert.Equal(coins, Stats.Coins);
+        }
+
+        [Fact]
+        public void FacebookIncentiveLogInRewardsOnce()
+        {
+            Settings settings = OnlineSettingsManager.Settings;
+            Stats.HighScore = settings.minimumScoreToDaily;
+            PlayAndCrash(10f);
+            CloseSaveMe();
+            for (int run = 0; run < 2; run++)
+            {
+                Tap("PlayButton");
+                Commands.Wait(5f);
+                Commands.Hit();
+                CloseSaveMe();
+            }
+            Assert.Contains("[FacebookPopUp]", Screen);
+            int coins = Stats.Coins, headstarts = Stats.Headstarts, revives = Stats.ReviveTokens;
+            Tap("mainButton");
+            Assert.True(FB.IsLoggedIn);
+            Assert.Equal(coins + settings.fbRewardCandies, Stats.Coins);
+            Assert.Equal(headstarts + settings.fbRewardHeadStart, Stats.Headstarts);
+            Assert.Equal(revives + settings.fbRewardRevives, Stats.ReviveTokens);
+
+            // The next launch starts logged out; logging in from the leaderboard gives nothing more.
+            Restart(true);
+            Tap("leaderboardButton");
+            Tap("mainButton");
+            Assert.True(FB.IsLoggedIn);
+            Assert.Equal(coins + settings.fbRewardCandies, Stats.Coins);
+        }
+
+        [Fact]
+        public void GenericPopupMainButtonHidesAndRunsCallback()
+        {
+            int calls = 0;
+            UIManager.Instance.OpenModal<GenericPanelPopup>().SetGenericPopup("Title", "Body", "OK", () => calls++);
+            Assert.Contains("descText: Body", Screen);
+            Tap("mainButton");
+            Assert.Equal(1, calls);
+            Assert.DoesNotContain("[GenericPanelPopup]", Screen);
+        }
+
+        [Fact]
+        public void AnalyticsEventsBeforeSetupAreSentOnceSetupEnds()
+        {
+            Restart(false);
+            AnalyticsManager.Instance.LogEvent("QueuedEvent", new Dictionary<string, object> { { "Level", 3 } });
+            string events = Path.Combine(Application.temporaryCachePath, "events.jsonl");
+            Assert.False(File.Exists(events) && File.ReadAllText(events).Contains("QueuedEvent"));
+            Host.Run(1f);
+            string line = File.ReadAllLines(events).Single(l => l.Contains("\"QueuedEvent\""));
+            Assert.Contains("\"Level\":\"3\"", line);
+        }
+
+        [Fact]
+        public void CloudSaveRoundTripsIntoStatistics()
+        {
+            AndroidCloud.Instance.SetInt("coins", 77);
+            AndroidCloud.Instance.SetInt("character.cupcake", 4);
+            var saved = JsonConvert.DeserializeObject<Dictionary<string, int>>(File.ReadAllText(Path.Combine(DataPath, "savedgames", "SavedMatchv2")));
+            Assert.Equal(77, saved["coins"]);
+            Assert.Equal(0, Stats.Coins);
+
+            new GameObject("OtherDevice").AddComponent<AndroidCloud>().Initialize();
+            Assert.Equal(77, Stats.Coins);
+            Assert.Equal(4, Stats.GetCharacterTokens("character.cupcake"));
+        }
+
+        class Meta : IConflictResolver, ISavedGameMetadata
+        {
+            public ISavedGameMetadata Chosen;
+            public string Filename { get { return "SavedMatchv2"; } }
+            public void ChooseMetadata(ISavedGameMetadata chosen) { Chosen = chosen; }
+        }
+
+        [Theory]
+        [InlineData("5", "9", false)]
+        [InlineData("9", "5", true)]
+        [InlineData("7", "7", true)]
+        [InlineData(null, "3", false)]
+        [InlineData("3", null, true)]
+        public void CloudConflictKeepsHigherNumber(string original, string unmerged, bool keepsOriginal)
+        {
+            Meta resolver = new Meta(), mine = new Meta(), theirs = new Meta();
+            Func<string, byte[]> bytes = s => s == null ? null : Encoding.ASCII.GetBytes(s);
+            typeof(AndroidCloud).GetMethod("ResolveConflict", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(AndroidCloud.Instance, new object[] { resolver, mine, bytes(original), theirs, bytes(unmerged) });
+            Assert.Same(keepsOriginal ? mine : theirs, resolver.Chosen);
+        }
+    }
+}
