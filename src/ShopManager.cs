@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 
@@ -134,7 +135,7 @@ public class ShopManager : SingletonMonoBehaviour<ShopManager>
 
     /// <summary>
     /// A paid pack adds its coins; a paid character is opened. Either way the transaction is
-    /// finished and the character's purchase events are raised.
+    /// finished, logged for analytics, and the character's purchase events are raised.
     /// </summary>
     private void OnPurchase(string productId, bool success)
     {
@@ -156,6 +157,8 @@ public class ShopManager : SingletonMonoBehaviour<ShopManager>
             statistics.Coins += GetCoinReward((ProductPack)pack);
         }
         CallStore(AndroidPluginNames.STORE_MANAGER_FINISH_TRANSACTION_WITH_ID, productId);
+        // The store's prices are in dollars.
+        AnalyticsManager.Instance.LogFBPurchase(float.Parse(GetLocalizedPrice(productId).TrimStart('$'), CultureInfo.InvariantCulture), "USD", productId);
 
         if (character != null)
         {
