@@ -98,6 +98,20 @@ namespace Game.Tests
             Commands.Hit();
         }
 
+        /// <summary>
+        /// A run ends and the save-me offer is skipped; a new high score's popup is closed too.
+        /// </summary>
+        protected static void FinishRun(float seconds = 2f)
+        {
+            PlayAndCrash(seconds);
+            Tap("closeButton");
+            if (Screen.Contains("[HighscorePanelPopup]"))
+            {
+                Tap("closeButton");
+            }
+            Assert.Equal(GameState.Result, State);
+        }
+
         public void Dispose()
         {
             Assert.Empty(Host.Errors);

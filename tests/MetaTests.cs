@@ -17,11 +17,6 @@ namespace Game.Tests
 {
     public class MetaTests : GameFixture
     {
-        static void CloseSaveMe()
-        {
-            Tap("closeButton");
-        }
-
         [Fact]
         public void SettingsSwitchesFlipStateAndLabels()
         {
@@ -84,7 +79,7 @@ namespace Game.Tests
         public void NewHighScoreShowsPopupOverResultAndCloseReturnsToResult()
         {
             PlayAndCrash(10f);
-            CloseSaveMe();
+            Tap("closeButton");
             string screen = Screen;
             Assert.Contains("[ResultPanel]", screen);
             Assert.Contains("[HighscorePanelPopup]", screen);
@@ -98,7 +93,7 @@ namespace Game.Tests
         public void HighScoreShareWritesTheImage()
         {
             PlayAndCrash(10f);
-            CloseSaveMe();
+            Tap("closeButton");
             Tap("shareButton");
             string shared = Path.Combine(DataPath, "shared");
             Assert.True(Directory.Exists(shared), "nothing shared");
@@ -126,7 +121,7 @@ namespace Game.Tests
             Stats.SessionHighScore = 1;
             PlayAndCrash(305f);
             int coins = Stats.Coins, headstarts = Stats.Headstarts, revives = Stats.ReviveTokens;
-            CloseSaveMe();
+            Tap("closeButton");
             Assert.Contains("[LeaderBoardPanel]", Screen);
             Transform rows = Editor.Get<RectTransform>(UIManager.Instance.GetModal<LeaderBoardPanel>(), "playerParent");
             List<int> scores = rows.GetComponentsInChildren<FBFriendLeaderboardObject>().Select(r => r.score).ToList();
@@ -151,13 +146,13 @@ namespace Game.Tests
             Settings settings = OnlineSettingsManager.Settings;
             Stats.HighScore = settings.minimumScoreToDaily;
             PlayAndCrash(10f);
-            CloseSaveMe();
+            Tap("closeButton");
             for (int run = 0; run < 2; run++)
             {
                 Tap("PlayButton");
                 Commands.Wait(5f);
                 Commands.Hit();
-                CloseSaveMe();
+                Tap("closeButton");
             }
             Assert.Contains("[FacebookPopUp]", Screen);
             int coins = Stats.Coins, headstarts = Stats.Headstarts, revives = Stats.ReviveTokens;

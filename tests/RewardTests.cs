@@ -18,20 +18,6 @@ namespace Game.Tests
             return ShopManager.Instance.AvailableCharacters.Sum(c => c.CharacterTokens);
         }
 
-        /// <summary>
-        /// A run ends and the save-me offer is skipped; a new high score's popup is closed too.
-        /// </summary>
-        static void FinishRun(float seconds = 2f)
-        {
-            PlayAndCrash(seconds);
-            Tap("closeButton");
-            if (Screen.Contains("[HighscorePanelPopup]"))
-            {
-                Tap("closeButton");
-            }
-            Assert.Equal(GameState.Result, State);
-        }
-
         [Fact]
         public void FreeGiftGivesTokensToALockedCharacterAndVideoDoublesThem()
         {

@@ -18,17 +18,6 @@ namespace Game.Tests
             return (string)JObject.Parse(StoreManger.GetInstance().GetProductJSONWithID(productId))["price"];
         }
 
-        static void FinishRun(float seconds = 2f)
-        {
-            PlayAndCrash(seconds);
-            Tap("closeButton");
-            if (Screen.Contains("[HighscorePanelPopup]"))
-            {
-                Tap("closeButton");
-            }
-            Assert.Equal(GameState.Result, State);
-        }
-
         [Fact]
         public void CoinShopShowsStorePricesAndPackAmountsWithoutTheHint()
         {
