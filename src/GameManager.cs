@@ -99,7 +99,7 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
                 }
                 break;
             case GameState.Result:
-                ui.OpenMenu<ResultPanel>();
+                ui.OpenMenu<ResultPanel>().PresentFacebookProposal();
                 ui.OpenModal<CoinsPanel>();
                 ui.OpenModal<DistancePanel>().ShowInfo();
                 break;
