@@ -43,7 +43,6 @@ namespace Example
             BuildShop(root);
             BuildScoreManager(root);
             Set(Add<FBManager>("FBManager", root), "fakeNames", new[] { "Mia", "Leo", "Zoe", "Max", "Ivy" });
-            BuildFBLeaderboard(root);
             Add<GameCenterManager>("GameCenterManager", root);
             BuildLevel(root);
             BuildUI(root);
@@ -120,13 +119,6 @@ namespace Example
         static GameObject Row(string name)
         {
             return Prefab<FBFriendLeaderboardObject>(name).gameObject;
-        }
-
-        static void BuildFBLeaderboard(Transform root)
-        {
-            FBLeaderboardManager board = Add<FBLeaderboardManager>("FBLeaderboardManager", root);
-            board.prefab = Row("FriendRow");
-            Fill(board);
         }
 
         static void BuildLevel(Transform root)
@@ -275,6 +267,16 @@ namespace Example
                 }
             }
             Set(panel, "proposals", proposals);
+
+            GameObject strip = Node("FacebookFriends", t);
+            panel.scrollViewParent = strip;
+            panel.scrollView = Add<HorizontalLayoutGroup>("FriendsContent", strip.transform);
+            panel.content = panel.scrollView.GetComponent<RectTransform>();
+            FBLeaderboardManager board = strip.AddComponent<FBLeaderboardManager>();
+            board.content = panel.content;
+            board.contentGroup = panel.scrollView;
+            board.prefab = Row("FriendRow");
+            Fill(board);
             Fill(panel);
             return panel;
         }
