@@ -199,10 +199,8 @@ namespace Example
 
         static PanelBase ResultPanel()
         {
-            GameObject prefab = Host.Prefab("ResultPanel");
-            prefab.AddComponent<RectTransform>();
-            ResultPanel panel = prefab.AddComponent<ResultPanel>();
-            Transform t = prefab.transform;
+            ResultPanel panel = Prefab<ResultPanel>("ResultPanel", false);
+            Transform t = panel.transform;
             Set(panel, "Roulettes", new List<GameObject> { Node("Roulette1", t), Node("Roulette2", t), Node("Roulette3", t), Node("Roulette4", t) });
             Set(panel, "giftTextures", new Texture[] { Art("GiftRed"), Art("GiftBlue"), Art("GiftGreen") });
 
@@ -283,10 +281,8 @@ namespace Example
 
         static PanelBase DistancePanel()
         {
-            GameObject prefab = Host.Prefab("DistancePanel");
-            prefab.AddComponent<RectTransform>();
-            DistancePanel panel = prefab.AddComponent<DistancePanel>();
-            Transform t = prefab.transform;
+            DistancePanel panel = Prefab<DistancePanel>("DistancePanel", false);
+            Transform t = panel.transform;
             RectTransform score = Node("Score", t).GetComponent<RectTransform>();
             Set(panel, "scoreTransform", score);
             Text(panel, "distanceLabel", score);
@@ -305,10 +301,8 @@ namespace Example
 
         static PanelBase CoinShopPanel()
         {
-            GameObject prefab = Host.Prefab("CoinShopPanel");
-            prefab.AddComponent<RectTransform>();
-            CoinShopPanel panel = prefab.AddComponent<CoinShopPanel>();
-            Transform t = prefab.transform;
+            CoinShopPanel panel = Prefab<CoinShopPanel>("CoinShopPanel", false);
+            Transform t = panel.transform;
             var amounts = new TextMeshProUGUI[3];
             var prices = new TextMeshProUGUI[3];
             string[] packs = { "fewCoins", "coinsBucket", "coinsBox" };
@@ -353,9 +347,7 @@ namespace Example
 
         static PanelBase HighscorePanelPopup()
         {
-            GameObject prefab = Host.Prefab("HighscorePanelPopup");
-            prefab.AddComponent<RectTransform>();
-            HighscorePanelPopup popup = prefab.AddComponent<HighscorePanelPopup>();
+            HighscorePanelPopup popup = Prefab<HighscorePanelPopup>("HighscorePanelPopup", false);
             Set(popup, "explosionFX", Host.Prefab("Explosion"));
             Set(popup, "confettiFX", Host.Prefab("Confetti"));
             Set(popup, "startFX", Host.Prefab("StartFX"));
@@ -366,9 +358,7 @@ namespace Example
 
         static PanelBase DailyChallangePopUp()
         {
-            GameObject prefab = Host.Prefab("DailyChallangePopUp");
-            prefab.AddComponent<RectTransform>();
-            DailyChallangePopUp popup = prefab.AddComponent<DailyChallangePopUp>();
+            DailyChallangePopUp popup = Prefab<DailyChallangePopUp>("DailyChallangePopUp", false);
             GameObject pickup = Host.Prefab("PickupIcon");
             pickup.AddComponent<Image>();
             Set(popup, "prefabPickupElement", pickup);
@@ -386,9 +376,7 @@ namespace Example
 
         static PanelBase LeaderBoardPanel()
         {
-            GameObject prefab = Host.Prefab("LeaderBoardPanel");
-            prefab.AddComponent<RectTransform>();
-            LeaderBoardPanel panel = prefab.AddComponent<LeaderBoardPanel>();
+            LeaderBoardPanel panel = Prefab<LeaderBoardPanel>("LeaderBoardPanel", false);
             Set(panel, "playerData", Row("PlayerRow"));
             Set(panel, "rivalsDataObject", Row("RivalRow"));
             Fill(panel);
