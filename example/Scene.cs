@@ -40,6 +40,7 @@ namespace Example
             Add<AnalyticsManager>("AnalyticsManager", root);
             Add<AudioManager>("AudioManager", root);
             Add<NotifyManager>("NotifyManager", root);
+            Add<MissionManager>("MissionManager", root);
             BuildShop(root);
             BuildScoreManager(root);
             Set(Add<FBManager>("FBManager", root), "fakeNames", new[] { "Mia", "Leo", "Zoe", "Max", "Ivy" });
@@ -172,7 +173,7 @@ namespace Example
                 DailyChallangePopUp(),
                 LeaderBoardPanel(),
                 Prefab<FacebookPopUp>("FacebookPopUp"),
-                Prefab<RoulettePanelPopup>("RoulettePanelPopup"),
+                RoulettePanelPopup(),
                 Prefab<NewCharacterPopUp>("NewCharacterPopUp"),
                 Prefab<CandyRewardPopup>("CandyRewardPopup"),
                 Prefab<DevInfoPopUp>("DevInfoPopUp"),
@@ -381,6 +382,18 @@ namespace Example
             Set(panel, "rivalsDataObject", Row("RivalRow"));
             Fill(panel);
             return panel;
+        }
+
+        /// <summary>
+        /// The roulette's title and its button's caption are fixed texts, filled from the
+        /// localisation table.
+        /// </summary>
+        static PanelBase RoulettePanelPopup()
+        {
+            RoulettePanelPopup popup = Prefab<RoulettePanelPopup>("RoulettePanelPopup");
+            Set(Add<TextMeshProUGUI>("titleLabel", popup.transform).gameObject.AddComponent<LocalisationText>(), "key", "ui.spinroulette");
+            Set(Add<TextMeshProUGUI>("acceptLabel", Get<Button>(popup, "closeButton").transform).gameObject.AddComponent<LocalisationText>(), "key", "ui.screen.roulette.accept");
+            return popup;
         }
 
         static PanelBase SpentTokensPanelPopup()

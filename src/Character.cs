@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// The flying character: it moves while a run goes on, reports the distance, collects pickups and
+/// The flying character: it flies on while a run goes on (the level moves past it), reports the distance, collects pickups and
 /// crashes into blocks unless shielded.
 /// </summary>
 public class Character : MonoBehaviour
@@ -75,9 +75,6 @@ public class Character : MonoBehaviour
         Settings settings = OnlineSettingsManager.Settings;
         float speed = HeadstartManager.Instance.IsActive ? settings.HeadstartSpeed : settings.NormalSpeed;
         distance += speed * Time.deltaTime;
-        Vector3 position = startPosition;
-        position.x += distance;
-        transform.position = position;
         if ((int)distance > reportedDistance)
         {
             StatisticsManager.Instance.AddDistance((int)distance - reportedDistance);

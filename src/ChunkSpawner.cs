@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Lays the level out ahead of the character, one chunk every chunkLength units; the chunks go to
-/// ChunkCleaner, which removes them.
+/// Lays the level out ahead of the character, one chunk every chunkLength units, and moves it back
+/// by the distance flown; the chunks go to ChunkCleaner, which removes them.
 /// </summary>
 public class ChunkSpawner : SingletonMonoBehaviour<ChunkSpawner>
 {
@@ -37,6 +37,7 @@ public class ChunkSpawner : SingletonMonoBehaviour<ChunkSpawner>
             return;
         }
         float reach = LevelManager.Instance.Character.Distance + chunkLength * chunksAhead;
+        transform.localPosition = new Vector3(-LevelManager.Instance.Character.Distance, 0f, 0f);
         while (spawned * chunkLength < reach)
         {
             GameObject prefab = isCandyChunk && candyChunkPrefab != null ? candyChunkPrefab : chunkPrefabs[Random.Range(0, chunkPrefabs.Length)];

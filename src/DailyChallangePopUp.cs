@@ -156,6 +156,7 @@ public class DailyChallangePopUp : PanelPopup
                 if (StatisticsManager.Instance.IsDailyCompleted)
                 {
                     completed.SetActive(true);
+                    mainButton.onClick.RemoveAllListeners();
                     mainButton.onClick.AddListener(RouletteAndClose);
                 }
                 else

@@ -107,6 +107,7 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
                 ui.OpenMenu<CoinShopPanel>();
                 break;
             case GameState.Roulette:
+                ui.CloseModal<CoinsPanel>();
                 ui.OpenModal<RoulettePanelPopup>();
                 break;
             case GameState.Settings:
@@ -167,10 +168,12 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
     }
 
     /// <summary>
-    /// The character crashed: after a short delay the save-me offer opens.
+    /// The character crashed: the run's score counts for the session's best, and after a short
+    /// delay the save-me offer opens.
     /// </summary>
     public void Crash()
     {
+        StatisticsManager.Instance.SessionHighScore = Mathf.Max(StatisticsManager.Instance.SessionHighScore, StatisticsManager.Instance.Score);
         int task = ++stateTask;
         Scheduler.Instance.CallMethodWithDelay(this, () =>
         {
@@ -202,11 +205,12 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 
     /// <summary>
     /// The device's back button: the result and settings screens go to the start screen, the start
-    /// screen quits. A press that already changed the state this frame does nothing more.
+    /// screen quits. A press that already changed the state this frame, or one over a popup, does
+    /// nothing more.
     /// </summary>
     public void AndroidbackButton(GameState state)
     {
-        if (stateChangeFrame == Time.frameCount || state != currentGameState)
+        if (stateChangeFrame == Time.frameCount || state != currentGameState || UIManager.Instance.HasOpenPopup)
         {
             return;
         }

@@ -170,6 +170,7 @@ public class LeaderBoardPanel : PanelPopup {
         if (StatisticsManager.Instance.LastDailyChallengeInterval.TotalSeconds < 0) {
             timeValue = 0;
             StatisticsManager.Instance.DailyScore = 0;
+            gameManager.UpdateDailyChallenge(0);
             StatisticsManager.Instance.IsDailyChallengeCompleted = false;
             StatisticsManager.Instance.ResetDailyChallenge();
         } else {

@@ -28,11 +28,13 @@ public class LevelManager : SingletonMonoBehaviour<LevelManager>
     }
 
     /// <summary>
-    /// Puts the character back at the start of the level, before a run or on the start screen.
+    /// Puts the character back at the start of the level and lays the level out anew, before a run or
+    /// on the start screen.
     /// </summary>
     public void ResetLevel()
     {
         Character.ResetRun();
+        level.CurrentChunkSpawner.ResetGeneration(true);
         EnvironmentSkinManager.Instance.ResetSkinChange();
     }
 

@@ -64,13 +64,14 @@ public class ProposalManager : SingletonMonoBehaviour<ProposalManager>
 
     /// <summary>
     /// The free gift when the chest is ready and a character is still to get, its timer while it
-    /// is not, or coins for a video when every character is bought.
+    /// is not, or coins for a video when every character is bought (the video's reward row while
+    /// its cooldown runs).
     /// </summary>
     public ProposalMenuType GetTopRowMenuType()
     {
         if (ShopManager.Instance.NoBoughtCharacters.Count == 0)
         {
-            return ProposalMenuType.AdToCoins;
+            return adToCoinsTimer.TimerInSeconds > 0f ? ProposalMenuType.AdToCoinsComplete : ProposalMenuType.AdToCoins;
         }
         return freeChestTimer.TimerInSeconds > 0f ? ProposalMenuType.FreeGiftTimer : ProposalMenuType.FreeGift;
     }

@@ -259,7 +259,7 @@ public class ResultPanel : PanelBase
         PlayButton.onClick.AddListener(Play_OnClick);
         HeadstartButton.onClick.AddListener(Headstart_OnClick);
         // Mission skip Event
-        SkipMissionButton.onClick.AddListener(MissionManager.Instance.SkipMission);
+        SkipMissionButton.onClick.AddListener(SkipMission_OnClick);
         shareLink.GetComponent<Button>().onClick.AddListener(ShareButton_OnClick);
         GetProposal(ProposalMenuType.AdToCoins).Button.onClick.AddListener(AdCoins_OnClick);
         GetProposal(ProposalMenuType.FreeGift).Button.onClick.AddListener(FreeGift_OnClick);
@@ -844,6 +844,24 @@ public class ResultPanel : PanelBase
         Spintext.text = LocalisationManager.Instance.GetTextByKey(StatisticsManager.Instance.SpinCost);
 
         ShowSkipButton();
+    }
+
+    /// <summary>
+    /// Skips the mission for coins; the mission row then shows what comes next, as after a claim.
+    /// </summary>
+    void SkipMission_OnClick()
+    {
+        int missions = StatisticsManager.Instance.TotalMissionProgress;
+        MissionManager.Instance.SkipMission();
+        if (missions == StatisticsManager.Instance.TotalMissionProgress)
+        {
+            return;
+        }
+        HideProposal(ProposalMenuType.MissionProgress);
+        ProposalMenuType type = ProposalManager.Instance.GetMiddleRowMenuType(true);
+        UpdateSelectedProposal(ProposalMenuType.MissionProgress, type);
+        SetProposalResult(type);
+        ShowProposal(type, 0.5f);
     }
 
     /// <summary>

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 /// <summary>
 /// The roulette: each opening is one spin, paid with RouletteCost or free. The prize is drawn by
 /// the weights of the roulette that matches the player's coins (as ResultPanel shows it), granted
-/// and shown; the button returns to the result screen.
+/// and shown; the button returns to the screen the roulette was opened from.
 /// </summary>
 public class RoulettePanelPopup : PanelPopup
 {
@@ -129,7 +129,7 @@ public class RoulettePanelPopup : PanelPopup
 
     private void CloseButton_OnClick()
     {
-        GameManager.Instance.CurrentGameState = GameState.Result;
+        GameManager.Instance.CurrentGameState = GameManager.Instance.PreviousGameState;
         Hide();
     }
 }

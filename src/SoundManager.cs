@@ -12,10 +12,14 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>
     }
 
     /// <summary>
-    /// Plays the sound with the given name, looping it when asked.
+    /// Plays the sound with the given name, looping it when asked, unless sounds are switched off.
     /// </summary>
     public void Play(string name, bool loop = false)
     {
+        if (!AudioManager.Instance.IsSoundsEnabled)
+        {
+            return;
+        }
         AndroidPlugin.Instance.Call(AndroidPluginNames.SOUND_MANAGER, AndroidPluginNames.SOUND_MANAGER_PROCESS_COMMANDS, name, loop);
     }
 }

@@ -594,11 +594,13 @@ public class StatisticsManager : SingletonMonoBehaviour<StatisticsManager>
     }
 
     /// <summary>
-    /// A run starts: its counters start from zero, with the character it is played with.
+    /// A run starts and is counted: its counters start from zero, with the character it is played with.
     /// </summary>
     public void StartRun()
     {
         ResetStatistics();
+        PlayerPrefs.SetInt(GAMES_COUNT_KEY, GamesCount + 1);
+        SessionGamesCount++;
         ShopItemCharacter tryCharacter = ProposalManager.Instance.TryCharacter;
         CurrentCharacterID = IsTryingCharacter && tryCharacter != null ? tryCharacter.ID : LastCharacterID;
         sessionCharacters.Add(CurrentCharacterID);
@@ -606,12 +608,10 @@ public class StatisticsManager : SingletonMonoBehaviour<StatisticsManager>
     }
 
     /// <summary>
-    /// The run is over: it is counted, the high score kept, and the score reported.
+    /// The run is over: its time and the high score are kept.
     /// </summary>
     public void EndRun()
     {
-        PlayerPrefs.SetInt(GAMES_COUNT_KEY, GamesCount + 1);
-        SessionGamesCount++;
         PlayerPrefs.SetFloat(TOTAL_GAME_SECONDS_KEY, (float)TotalGameTime.TotalSeconds + Time.time - runStartTime);
 
         int score = Score;
@@ -629,11 +629,10 @@ public class StatisticsManager : SingletonMonoBehaviour<StatisticsManager>
         if (LastDailyChallengeInterval.TotalSeconds < 0)
         {
             DailyScore = 0;
+            GameManager.Instance.UpdateDailyChallenge(0);
             IsDailyChallengeCompleted = false;
             ResetDailyChallenge();
         }
-
-        SessionHighScore = Mathf.Max(SessionHighScore, score);
     }
 
     /// <summary>
@@ -661,6 +660,10 @@ public class StatisticsManager : SingletonMonoBehaviour<StatisticsManager>
         runPickups.Clear();
         PointsPickupsSession = 0;
         RevivesUsed = 0;
+        if (OnDistanceChange != null)
+        {
+            OnDistanceChange(runDistance);
+        }
     }
 
     public void ReportMissionCompleted()

@@ -31,6 +31,12 @@ namespace Game.Tests
             Assert.Contains("SoundLabel: SOUND: OFF", Screen);
             Assert.Contains("MusicLabel: MUSIC: OFF", Screen);
             Assert.Contains("NotifyLabel: NOTIFICATIONS: OFF", Screen);
+            var output = new StringWriter();
+            TextWriter console = Console.Out;
+            Console.SetOut(output);
+            SoundManager.Instance.Play("no_money");
+            Console.SetOut(console);
+            Assert.DoesNotContain("no_money", output.ToString());
             Tap("Sound");
             Assert.True(AudioManager.Instance.IsSoundsEnabled);
             Assert.Contains("SoundLabel: SOUND: ON", Screen);
@@ -118,7 +124,6 @@ namespace Game.Tests
         {
             Settings settings = OnlineSettingsManager.Settings;
             Stats.HighScore = settings.minimumScoreToDaily;
-            Stats.SessionHighScore = 1;
             PlayAndCrash(305f);
             int coins = Stats.Coins, headstarts = Stats.Headstarts, revives = Stats.ReviveTokens;
             Tap("closeButton");
@@ -147,13 +152,11 @@ namespace Game.Tests
             Stats.HighScore = settings.minimumScoreToDaily;
             PlayAndCrash(10f);
             Tap("closeButton");
-            for (int run = 0; run < 2; run++)
-            {
-                Tap("PlayButton");
-                Commands.Wait(5f);
-                Commands.Hit();
-                Tap("closeButton");
-            }
+            Tap("closeButton");
+            Tap("PlayButton");
+            Commands.Wait(5f);
+            Commands.Hit();
+            Tap("closeButton");
             Assert.Contains("[FacebookPopUp]", Screen);
             int coins = Stats.Coins, headstarts = Stats.Headstarts, revives = Stats.ReviveTokens;
             Tap("mainButton");
@@ -191,6 +194,7 @@ namespace Game.Tests
             Host.Run(1f);
             string line = File.ReadAllLines(events).Single(l => l.Contains("\"QueuedEvent\""));
             Assert.Contains("\"Level\":\"3\"", line);
+            Assert.Contains(AnalyticsManager.EVENT_SESSION_START, File.ReadAllText(events));
         }
 
         [Fact]

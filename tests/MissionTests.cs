@@ -17,6 +17,7 @@ namespace Game.Tests
         static void PlayToResult(params string[] pickups)
         {
             Stats.HighScore = 1000;
+            Stats.DailyScore = 1000;
             Tap("playButton");
             foreach (string kind in pickups)
             {
@@ -54,6 +55,8 @@ namespace Game.Tests
             Tap("SkipMissionButton");
             Assert.Equal(1, Stats.MissionIndex);
             Assert.Equal(50 - Stats.SkipButtonAmount, Stats.Coins);
+            Assert.Contains("MissionNextTimerLabel: 00:", Screen);
+            Assert.DoesNotContain("SkipMissionButton", Screen);
         }
 
         [Fact]

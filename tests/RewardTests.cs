@@ -50,8 +50,24 @@ namespace Game.Tests
             Assert.Equal(150 - Settings.SpinRouletteCost, Stats.Coins);
             Assert.True(Tokens() + Stats.Headstarts + Stats.ReviveTokens > prizes, Screen);
             Assert.Contains("prizeLabel: ", Screen);
+            Assert.Contains("acceptLabel: ACCEPT", Screen);
             Tap("closeButton");
             Assert.Equal(GameState.Result, State);
+        }
+
+        [Fact]
+        public void DailyChallengeFreeSpinReturnsToTheStartScreenWhereCoinsFollow()
+        {
+            Assert.True(DailyChallengeManager.Instance.IsChallengeActive);
+            Stats.IsDailyCompleted = true;
+            Tap("dailyChallengeButton");
+            Tap("mainButton");
+            Assert.Equal(GameState.Roulette, State);
+            Tap("closeButton");
+            Assert.Equal(GameState.TapToStart, State);
+            Assert.Equal(1, PlayerPrefs.GetInt("daily_mission_index"));
+            Stats.Coins = 7;
+            Assert.Contains("amountLabel: 7", Screen);
         }
 
         [Fact]
@@ -80,6 +96,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void WithEveryCharacterOwnedCoinsVideoWaitsForItsCooldown()
+        {
+            ShopManager.Instance.NoBoughtCharacters.ForEach(c => c.OpenCharacter());
+            FinishRun();
+            Tap("AdToCoinsButton");
+            Commands.Wait(1f);
+            Tap("PlayButton");
+            Commands.Wait(2f);
+            Commands.Hit();
+            Tap("closeButton");
+            Assert.Contains("[ResultPanel]", Screen);
+            Assert.DoesNotContain("AdToCoinsButton", Screen);
+            Assert.Equal(Settings.AdToCoinsReward, Stats.Coins);
+        }
+
+        [Fact]
         public void TryForFreeRunsWithTheCharacterThenOffersToBuyIt()
         {
             PlayerPrefs.SetInt("games_count", Settings.MatchesForTryCharacter - 1);
@@ -101,7 +133,9 @@ namespace Game.Tests
             Host.SetReachability(NetworkReachability.NotReachable);
             Tap("AdToCoinsButton");
             Assert.Contains("titleText: No connection", Screen);
-            Tap("closeButton");
+            Commands.Back();
+            Assert.Equal(GameState.Result, State);
+            Assert.DoesNotContain("[GenericPanelPopup]", Screen);
             Host.SetReachability(NetworkReachability.ReachableViaLocalAreaNetwork);
             Tap("FreeGiftButton");
             Commands.Wait(3f);

@@ -94,6 +94,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void NewLeaderboardDayPaysNothingForYesterdaysScore()
+        {
+            Stats.HighScore = 1000;
+            Stats.DailyScore = 1000;
+            Stats.IsDailyChallengeCompleted = true;
+            PlayerPrefs.SetString("daily_challenge_end", DateTime.UtcNow.AddSeconds(-5).Ticks.ToString());
+            Restart(true);
+            Tap("leaderboardButton");
+            Tap("closeButton");
+            Tap("leaderboardButton");
+            Assert.Equal(0, Stats.Coins);
+            Assert.Equal(0, FBManager.Instance.FBUser.score);
+        }
+
+        [Fact]
         public void OldCloudSaveGetsMissingKeysFromStatistics()
         {
             Stats.IsFacebookGiftCloudSaved = 1;

@@ -15,10 +15,13 @@ namespace Game.Tests
         [Fact]
         public void RunClimbsDistanceAndCrashOpensSaveMeOffer()
         {
+            Vector3 start = Runner.transform.position;
             Tap("playButton");
             Assert.Equal(GameState.Game, State);
             Commands.Wait(5f);
             Assert.Equal(5, Stats.Score);
+            Assert.Equal(start, Runner.transform.position);
+            Assert.InRange(ChunkSpawner.Instance.transform.localPosition.x, -Runner.Distance - 0.1f, -5f);
             Commands.Hit();
             Assert.Equal(GameState.Popup, State);
             Assert.Contains("[SaveMePanelPopup]", Screen);
@@ -45,9 +48,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void RunFromTheStartScreenStartsDistanceAndLevelAnew()
+        {
+            FinishRun(6f);
+            Tap("HomeButton");
+            Tap("playButton");
+            Assert.DoesNotContain("distanceLabel: 6", Screen);
+            Assert.NotEmpty(ChunkCleaner.Instance.chunks);
+        }
+
+        [Fact]
         public void SaveMeCloseButtonGoesToResult()
         {
             Stats.HighScore = 1000;
+            Stats.DailyScore = 1000;
             PlayAndCrash(2f);
             Tap("closeButton");
             Assert.Equal(GameState.Result, State);
@@ -61,6 +75,7 @@ namespace Game.Tests
         public void ResultScoreLabelTellsScoreFromHighScore(int highScore, string label)
         {
             Stats.HighScore = highScore;
+            Stats.DailyScore = highScore;
             PlayAndCrash(3f);
             Tap("closeButton");
             Assert.Contains(label, Screen);
@@ -88,6 +103,7 @@ namespace Game.Tests
         public void UnansweredOfferTimesOutIntoResult()
         {
             Stats.HighScore = 1000;
+            Stats.DailyScore = 1000;
             PlayAndCrash(2f);
             Commands.Wait(4f);
             Assert.Equal(GameState.Popup, State);

@@ -1,4 +1,5 @@
-// Stand-in for the engine's player loop: the scene's objects and what one frame does (Start,
+// Stand-in for the engine's player loop: the scene's objects and what one frame does (the start's
+// OnApplicationPause(false) and Start,
 // Update, Invoke, coroutines, the other stand-ins' frame work, then the deferred destroys).
 using System;
 using System.Collections;
@@ -71,6 +72,7 @@ namespace UnityEngine
                 if (!mb.started && mb.isActiveAndEnabled)
                 {
                     mb.started = true;
+                    mb.Send("OnApplicationPause", false);
                     mb.Send("Start");
                 }
             }
