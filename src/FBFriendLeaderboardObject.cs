@@ -1,5 +1,6 @@
 using TMPro;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// A row of the friends leaderboard: a user's name, score and picture.
@@ -11,9 +12,9 @@ public class FBFriendLeaderboardObject : MonoBehaviour
     [SerializeField] private TextMeshProUGUI nameText;
 
     /// <summary>
-    /// The picture shown (the stand-in's Sprite cannot be made from a texture, so the row keeps it).
+    /// Shows the user's picture.
     /// </summary>
-    private Texture picture;
+    [SerializeField] private Image picture;
 
     /// <summary>
     /// Links the row to the user, so a picture or score arriving later reaches it.
@@ -24,11 +25,15 @@ public class FBFriendLeaderboardObject : MonoBehaviour
         nameText.text = user.name;
         score = user.score;
         scoretext.text = score.ToString();
-        picture = user.pic != null ? user.pic : user.botPic;
+        Texture texture = user.pic != null ? user.pic : user.botPic;
+        if (texture != null)
+        {
+            SetImage((Texture2D)texture);
+        }
     }
 
     public void SetImage(Texture2D texture)
     {
-        picture = texture;
+        picture.sprite = Sprite.Create(texture, new Rect(0f, 0f, texture.width, texture.height), new Vector2(0.5f, 0.5f));
     }
 }

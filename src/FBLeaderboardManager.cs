@@ -21,6 +21,9 @@ public class FBLeaderboardManager : SingletonMonoBehaviour<FBLeaderboardManager>
 
     public void Initialize()
     {
+        // Rows built before are relinked to their users, so each showing has their current scores.
+        for (int i = 0; i < fbFriends.Count; i++)
+            fbFriends[i].Initialize(FBManager.Instance.fbUsers[i]);
         if (initialized)
             return;
         initialized = true;

@@ -45,7 +45,7 @@ public class FBManager : SingletonMonoBehaviour<FBManager>
     {
         if (FB.IsLoggedIn)
         {
-            FB.API("/me", HttpMethod.GET, OnMe);
+            FB.API("/me?fields=id,name,picture", HttpMethod.GET, OnMe);
         }
     }
 
@@ -59,7 +59,7 @@ public class FBManager : SingletonMonoBehaviour<FBManager>
             return;
         }
         string id = (string)result.ResultDictionary["id"];
-        FBUser = new FacebookUser(id, (string)result.ResultDictionary["name"], StatisticsManager.Instance.DailyScore, "https://graph.facebook.com/" + id + "/picture", false, -1, -1);
+        FBUser = new FacebookUser(id, (string)result.ResultDictionary["name"], StatisticsManager.Instance.DailyScore, PictureUrl(result.ResultDictionary), false, -1, -1);
         fbUsers = new List<FacebookUser> { FBUser };
         CheckFBUsersAvailability();
 
@@ -70,7 +70,33 @@ public class FBManager : SingletonMonoBehaviour<FBManager>
             StatisticsManager.Instance.ReviveTokens += OnlineSettingsManager.Settings.fbRewardRevives;
             StatisticsManager.Instance.IsFacebookGiftCloudSaved = 1;
         }
+        FB.API("/me/friends?fields=id,name,picture", HttpMethod.GET, OnFriends);
+    }
+
+    /// <summary>
+    /// The friends join the player in fbUsers (each new user's picture is fetched), then the scores
+    /// are read.
+    /// </summary>
+    private void OnFriends(IGraphResult result)
+    {
+        if (result.Error == null)
+        {
+            foreach (object entry in (List<object>)result.ResultDictionary["data"])
+            {
+                Dictionary<string, object> friend = (Dictionary<string, object>)entry;
+                fbUsers.Add(new FacebookUser((string)friend["id"], (string)friend["name"], 0, PictureUrl(friend), false, -1, -1));
+            }
+        }
         FacebookScorePicker.Instance.GetScores();
+    }
+
+    /// <summary>
+    /// The picture URL that a user's answer carries with fields=picture.
+    /// </summary>
+    private static string PictureUrl(IDictionary<string, object> user)
+    {
+        Dictionary<string, object> picture = (Dictionary<string, object>)user["picture"];
+        return (string)((Dictionary<string, object>)picture["data"])["url"];
     }
 
     /// <summary>

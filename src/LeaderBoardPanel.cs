@@ -123,9 +123,9 @@ public class LeaderBoardPanel : PanelPopup {
         if (FB.IsLoggedIn) {
             FBManager.Instance.CheckFBUsersAvailability();
             allUsers = new List<FacebookUser>(FBManager.Instance.elegibleFBusers);
-            // Inserts at the previous index, then sets the score before sorting, so ranking uses
-            // today's DailyScore.
-            allUsers.Insert(myIndex, FBManager.Instance.FBUser);
+            // Adds the player, then sets the score before sorting, so ranking uses today's
+            // DailyScore.
+            allUsers.Add(FBManager.Instance.FBUser);
             FBManager.Instance.FBUser.score = StatisticsManager.Instance.DailyScore;
             myIndex = indexOfMyCharacter;
             allUsers = allUsers.OrderByDescending(i => i.score).ToList();

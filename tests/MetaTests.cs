@@ -141,6 +141,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void FriendsFromTheFileReachLeaderboardAndStripWithPictures()
+        {
+            File.WriteAllText(Path.Combine(DataPath, "facebook.json"), "{'friends': [{'id': '2', 'name': 'Ann', 'score': 40}, {'id': '3', 'name': 'Bob', 'score': 70}]}");
+            Tap("leaderboardButton");
+            Tap("mainButton");
+            Tap("leaderboardButton");
+            Assert.Matches(@"scoretext: 70\s+nameText: Bob\s+scoretext: 40\s+nameText: Ann\s+scoretext: 0\s", Screen);
+            Tap("closeButton");
+            FinishRun();
+            Assert.Matches(@"scoretext: 40\s+nameText: Ann\s+scoretext: 70\s+nameText: Bob", Screen);
+            foreach (FBFriendLeaderboardObject row in FBLeaderboardManager.Instance.fbFriends)
+            {
+                Assert.Equal(50, Editor.Get<UnityEngine.UI.Image>(row, "picture").sprite.texture.width);
+            }
+        }
+
+        [Fact]
         public void FacebookIncentiveLogInRewardsOnce()
         {
             Settings settings = OnlineSettingsManager.Settings;

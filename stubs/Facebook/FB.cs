@@ -1,8 +1,12 @@
 // Stands in for the Facebook SDK's FB class: one local user signed in without a password, app events
-// printed, and a local Graph API for "/me", "/me/scores" and "/{AppId}/scores".
+// printed, and a local Graph API for "/me", "/me/friends", "/me/scores" and "/{AppId}/scores" answered
+// from facebook.json under persistentDataPath (the local user and the friends listed there, with their
+// scores); every user's picture is a blank PNG in that folder. With no network, log-in and calls fail.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using Newtonsoft.Json;
 using UnityEngine;
 
 namespace Facebook.Unity
@@ -10,7 +14,19 @@ namespace Facebook.Unity
     public static class FB
     {
         private const string USER_ID = "10000";
-        private static int? postedScore;
+
+        private class User
+        {
+            public string id;
+            public string name;
+            public int? score;
+        }
+
+        private class Users
+        {
+            public User me;
+            public List<User> friends = new List<User>();
+        }
 
         public static string AppId
         {
@@ -46,14 +62,19 @@ namespace Facebook.Unity
         }
 
         /// <summary>
-        /// Signs in the local user; the result holds "user_id".
+        /// Signs in the local user; the result holds "user_id". With no network it is an error.
         /// </summary>
         public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
         {
-            IsLoggedIn = true;
+            Result result = Error("The Internet connection appears to be offline.");
+            if (Application.internetReachability != NetworkReachability.NotReachable)
+            {
+                IsLoggedIn = true;
+                result = new Result(new Dictionary<string, object> { { "user_id", Load().me.id } });
+            }
             if (callback != null)
             {
-                callback(new Result(new Dictionary<string, object> { { "user_id", USER_ID } }));
+                callback(result);
             }
         }
 
@@ -77,34 +98,68 @@ namespace Facebook.Unity
 
         private static Result Answer(string path, HttpMethod method, IDictionary<string, string> form)
         {
+            if (Application.internetReachability == NetworkReachability.NotReachable)
+            {
+                return Error("The Internet connection appears to be offline.");
+            }
             if (!IsLoggedIn)
             {
                 return Error("An active access token must be used to query " + path);
             }
+            Users users = Load();
             if (path == "/me" && method == HttpMethod.GET)
             {
-                return new Result(User());
+                return new Result(Entry(users.me));
+            }
+            if (path == "/me/friends" && method == HttpMethod.GET)
+            {
+                return new Result(new Dictionary<string, object> { { "data", users.friends.Select(Entry).ToList<object>() } });
             }
             if (path == "/me/scores" && method == HttpMethod.POST && form.ContainsKey("score"))
             {
-                postedScore = int.Parse(form["score"]);
+                users.me.score = int.Parse(form["score"]);
+                File.WriteAllText(UsersFile, JsonConvert.SerializeObject(users, Formatting.Indented));
                 return new Result(new Dictionary<string, object> { { "success", true } });
             }
             if (path == "/" + AppId + "/scores" && method == HttpMethod.GET)
             {
-                List<object> data = new List<object>();
-                if (postedScore.HasValue)
-                {
-                    data.Add(new Dictionary<string, object> { { "user", User() }, { "score", postedScore.Value } });
-                }
-                return new Result(new Dictionary<string, object> { { "data", data } });
+                IEnumerable<User> scored = users.friends.Prepend(users.me).Where(user => user.score.HasValue);
+                return new Result(new Dictionary<string, object> { { "data", scored.Select(user => new Dictionary<string, object> { { "user", Entry(user) }, { "score", user.score.Value } }).ToList<object>() } });
             }
             return Error("Unsupported " + method + " request " + path);
         }
 
-        private static Dictionary<string, object> User()
+        private static string UsersFile
         {
-            return new Dictionary<string, object> { { "id", USER_ID }, { "name", Environment.UserName } };
+            get { return Path.Combine(Application.persistentDataPath, "facebook.json"); }
+        }
+
+        /// <summary>
+        /// The users in the file; a missing file, or a file with no local user, gets the local user.
+        /// </summary>
+        private static Users Load()
+        {
+            Users users = File.Exists(UsersFile) ? JsonConvert.DeserializeObject<Users>(File.ReadAllText(UsersFile)) : new Users();
+            if (users.me == null)
+            {
+                users.me = new User { id = USER_ID, name = Environment.UserName };
+                File.WriteAllText(UsersFile, JsonConvert.SerializeObject(users, Formatting.Indented));
+            }
+            return users;
+        }
+
+        /// <summary>
+        /// A user as the Graph API gives one with fields=id,name,picture.
+        /// </summary>
+        private static Dictionary<string, object> Entry(User user)
+        {
+            string picture = Path.Combine(Application.persistentDataPath, "facebook-picture.png");
+            if (!File.Exists(picture))
+            {
+                File.WriteAllBytes(picture, new Texture2D(50, 50).EncodeToPNG());
+            }
+            Dictionary<string, object> data = new Dictionary<string, object> { { "url", new Uri(picture).AbsoluteUri } };
+            return new Dictionary<string, object> { { "id", user.id }, { "name", user.name }, { "picture", new Dictionary<string, object> { { "data", data } } } };
         }
 
         private static Result Error(string message)
