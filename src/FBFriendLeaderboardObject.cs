@@ -25,15 +25,14 @@ public class FBFriendLeaderboardObject : MonoBehaviour
         nameText.text = user.name;
         score = user.score;
         scoretext.text = score.ToString();
-        Texture texture = user.pic != null ? user.pic : user.botPic;
-        if (texture != null)
-        {
-            SetImage((Texture2D)texture);
-        }
+        SetImage((Texture2D)(user.pic != null ? user.pic : user.botPic));
     }
 
+    /// <summary>
+    /// Shows the picture; none (a failed download) leaves the image empty.
+    /// </summary>
     public void SetImage(Texture2D texture)
     {
-        picture.sprite = Sprite.Create(texture, new Rect(0f, 0f, texture.width, texture.height), new Vector2(0.5f, 0.5f));
+        picture.sprite = texture != null ? Sprite.Create(texture, new Rect(0f, 0f, texture.width, texture.height), new Vector2(0.5f, 0.5f)) : null;
     }
 }
