@@ -106,12 +106,13 @@ public class CoinShopPanel : PanelBase
     }
 
     /// <summary>
-    /// OnClick Event for the button at the left top corner. Switch the state to result.
+    /// OnClick Event for the button at the left top corner. Switch the state back to the screen the
+    /// shop was opened from.
     /// </summary>
     void Back_OnClick()
     {
         UIManager.Instance.CloseModal<SettingsPanel>();
-        GameManager.Instance.CurrentGameState = GameState.Result;
+        GameManager.Instance.CurrentGameState = GameManager.Instance.PreviousGameState;
     }
 
     void CoinPriceDisplay()

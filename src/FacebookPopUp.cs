@@ -47,12 +47,11 @@ public class FacebookPopUp : PanelPopup {
     }
 
     /// <summary>
-    /// Escape only hides the popup; unlike the buttons it neither changes the game state nor
-    /// evaluates missions.
+    /// Escape does what the close button does.
     /// </summary>
     private void Update() {
         if (Input.GetKeyDown(KeyCode.Escape)) {
-            Hide();
+            CloseButton_OnClick();
         }
     }
 

@@ -64,16 +64,16 @@ public class FreeGiftPanelPopup : PanelPopup {
     }
 
     public void VideoButton_OnClick() {
-        // Removing first keeps the handler registered once even after repeated taps.
-        Ads.OnRewardGranted -= OnVideoEndedHandler;
-        Ads.OnRewardGranted += OnVideoEndedHandler;
-
         if (Application.internetReachability == NetworkReachability.NotReachable) {
             UIManager.Instance.OpenModal<GenericPanelPopup>().SetGenericPopup("ui.popup.nointernet.header", "ui.popup.nointernet.body", "ui.popup.nointernet.button");
             return;
         }
 
         if (MediationWrapper.IsVideoAvailable()) {
+            // Registered only where the video is shown; removing first keeps the handler
+            // registered once even after repeated taps.
+            Ads.OnRewardGranted -= OnVideoEndedHandler;
+            Ads.OnRewardGranted += OnVideoEndedHandler;
             MediationWrapper.ShowVideo();
         } else {
             GoToResult();
@@ -157,9 +157,9 @@ public class FreeGiftPanelPopup : PanelPopup {
         }
 
         if (!MediationWrapper.IsVideoAvailable()) {
-            // Remaining tokens, e.g. cost 30 minus reward 5 shows 25; this uses the reward alone,
-            // not tokens already held.
-            int tokens = OnlineSettingsManager.Settings.GetCharacterCost(shopItemCharacter.ID) - OnlineSettingsManager.Settings.FreeGiftReward;
+            // Remaining tokens: the cost minus the character's tokens, the gift included, e.g. cost
+            // 30 with 2 held and a reward of 5 shows 23.
+            int tokens = OnlineSettingsManager.Settings.GetCharacterCost(shopItemCharacter.ID) - shopItemCharacter.CharacterTokens;
             Debug.Log("" + tokens + " " + shopItemCharacter.LocalizedName);
             amountLeft.text = string.Format(LocalisationManager.Instance.GetTextByKey(TOKENS_LEFT), tokens) + " " + shopItemCharacter.LocalizedName;
         }

@@ -29,6 +29,9 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
         set { ChangeState(value); }
     }
 
+    /// <summary>
+    /// The state before the current one; setting the current state again keeps it.
+    /// </summary>
     public GameState PreviousGameState { get; private set; }
 
     public DateTime Date
@@ -51,7 +54,10 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
     void ChangeState(GameState next)
     {
         GameState previous = currentGameState;
-        PreviousGameState = previous;
+        if (previous != next)
+        {
+            PreviousGameState = previous;
+        }
         currentGameState = next;
         stateChangeFrame = Time.frameCount;
         stateTask++;

@@ -72,7 +72,7 @@ public class LeaderBoardPanel : PanelPopup {
         TimeSetter();
 
         if (Input.GetKeyDown(KeyCode.Escape)) {
-            Hide();
+            CloseButton_OnClick();
         }
     }
 

@@ -410,7 +410,7 @@ public class ResultPanel : PanelBase
         if (Input.GetKeyDown(KeyCode.Escape))
         {
             // IsPopUpActive decides what Escape closes. 0 or an unknown value goes back, 1, 3 and
-            // 4 close their popup, and 2 blocks Escape during the gift animation.
+            // 4 close their popup, and 2 blocks Escape during the gift and coins animations.
             switch (StatisticsManager.Instance.IsPopUpActive)
             {
                 default:
@@ -682,10 +682,8 @@ public class ResultPanel : PanelBase
     {
         SetRouletteModel();
 
-        StatisticsManager.Instance.IsPopUpActive = 4;
-
         // OpenedChestsCount counts spins started from here. The confirmation popup appears only on
-        // the very first paid spin, and the count goes up even before that popup is confirmed.
+        // the very first paid spin, and the count goes up once the spin is confirmed or made.
         if (StatisticsManager.Instance.Coins >= StatisticsManager.Instance.RouletteCost)
         {
             if (StatisticsManager.Instance.OpenedChestsCount == 0)
@@ -694,18 +692,20 @@ public class ResultPanel : PanelBase
                 int cost = StatisticsManager.Instance.RouletteCost;
                 spintext = string.Format(spintext, cost.ToString());
 
+                StatisticsManager.Instance.IsPopUpActive = 4;
                 SpentTokensPanelPopup popup = SingletonMonoBehaviour<UIManager>.Instance.OpenModal<SpentTokensPanelPopup>();
                 popup.SetPopup("ui.spinroulette", spintext, cost.ToString(), StatisticsManager.Instance.Coins.ToString(),
                     SpentTokensPanelPopup.TokenType.Coin, () =>
                     {
+                        StatisticsManager.Instance.OpenedChestsCount++;
                         SingletonMonoBehaviour<GameManager>.Instance.CurrentGameState = GameState.Roulette;
                     });
             }
             else
             {
                 SingletonMonoBehaviour<GameManager>.Instance.CurrentGameState = GameState.Roulette;
+                StatisticsManager.Instance.OpenedChestsCount++;
             }
-            StatisticsManager.Instance.OpenedChestsCount++;
         }
         else if (StatisticsManager.Instance.Coins < StatisticsManager.Instance.RouletteCost && StatisticsManager.Instance.OpenedChestsCount >= 1 && !StatisticsManager.Instance.IsfreeRouletteSpinned)
         {
@@ -980,11 +980,12 @@ public class ResultPanel : PanelBase
 
         ChunkCleaner.Instance.Clean();
 
-        // The proposal list is rebuilt after a popup or tap-to-start state, or on first use.
-        // Otherwise the list from the last showing is kept, including entries swapped by
-        // UpdateSelectedProposal.
+        // The proposal list is rebuilt after a popup, Facebook incentive or tap-to-start state (a
+        // run's end), or on first use. Otherwise the list from the last showing is kept, including
+        // entries swapped by UpdateSelectedProposal.
         if (SingletonMonoBehaviour<GameManager>.Instance.PreviousGameState == GameState.Popup ||
-            selectedProposals == null || SingletonMonoBehaviour<GameManager>.Instance.PreviousGameState == GameState.TapToStart)
+            selectedProposals == null || SingletonMonoBehaviour<GameManager>.Instance.PreviousGameState == GameState.TapToStart ||
+            SingletonMonoBehaviour<GameManager>.Instance.PreviousGameState == GameState.FacebookIncentive)
         {
             selectedProposals = ProposalManager.Instance.GetSelectedMenuTypes();
         }
@@ -1232,6 +1233,7 @@ public class ResultPanel : PanelBase
             proposal.Label.text = reward.ToString();
             proposal.Show(0f);
             UpdateSelectedProposal(ProposalMenuType.AdToCoins, ProposalMenuType.AdToCoinsComplete);
+            StatisticsManager.Instance.IsPopUpActive = 0;
 
             SetRouletteModel();
         }, 0.5f);

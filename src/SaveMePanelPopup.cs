@@ -236,9 +236,6 @@ public class SaveMePanelPopup : PanelPopup
 
     public void WatchVideo_OnClick()
     {
-        // Subscribed before the checks below, so it is also added when no video is shown; the
-        // handler removes it only once a reward callback arrives.
-        AdColony.Ads.OnRewardGranted += OnVideoEndedhandler;
         if (Application.internetReachability == NetworkReachability.NotReachable)
         {
             GenericPanelPopup genericPopup = UIManager.Instance.OpenModal<GenericPanelPopup>();
@@ -248,6 +245,9 @@ public class SaveMePanelPopup : PanelPopup
         {
             // Offer timer pauses while the advert plays so the offer does not expire during it.
             isTimerEnable = false;
+            // Subscribed only when a video is shown; the handler removes it once its reward
+            // callback arrives.
+            AdColony.Ads.OnRewardGranted += OnVideoEndedhandler;
             MediationWrapper.ShowVideo();
 
         }
@@ -323,9 +323,12 @@ public class SaveMePanelPopup : PanelPopup
     {
         ReviveCelebration();
         ReScalePopUp();
-        // The price is paid here, after the countdown, whichever way the countdown was started,
-        // including by the advert.
-        StatisticsManager.Instance.ReviveTokens -= savePrice;
+        // The price is paid here, after the countdown, by the token revive only: its button is
+        // offered instead of the advert's, and a revive by the advert is free.
+        if (reviveButton.gameObject.activeSelf)
+        {
+            StatisticsManager.Instance.ReviveTokens -= savePrice;
+        }
         var tokens = StatisticsManager.Instance.ReviveTokens < 0 ? 0 : StatisticsManager.Instance.ReviveTokens;
         // Buttons stay disabled until the hide finishes, blocking a second revive or a skip during
         // the delay.

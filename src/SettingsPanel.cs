@@ -161,14 +161,11 @@ public class SettingsPanel : PanelBase
     {
         if (ShopManager.Instance.CanMakePurchase())
         {
-            // Restore runs at most once; the flag is set straight after the request, without
-            // waiting for its result.
+            // Restore runs until one succeeds; the flag is set when its result says so.
             if (!StatisticsManager.Instance.IsPurchaseRestored)
             {
 
                 ShopManager.Instance.RestorePurchases(ShopManager_RestoreTransactions);
-
-                StatisticsManager.Instance.IsPurchaseRestored = true;
             }
         }
     }
@@ -183,9 +180,9 @@ public class SettingsPanel : PanelBase
         // Four taps on the version button open the developer popup; each tap schedules a reset of
         // the count after 4 seconds.
         counter++;
-        isOpen = true;
         if (counter >= 4)
         {
+            isOpen = true;
             UIManager.Instance.OpenModal<DevInfoPopUp>().DevScreenPopUp("ui.screen.roulette.accept");
         }
 
@@ -236,6 +233,10 @@ public class SettingsPanel : PanelBase
 
     private void ShopManager_RestoreTransactions(bool result)
     {
+        if (result)
+        {
+            StatisticsManager.Instance.IsPurchaseRestored = true;
+        }
         ShopManager.Instance.RestorePurchases(null);
     }
 

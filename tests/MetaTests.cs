@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
 using Example;
+using com.veltano.android;
 using Facebook.Unity;
 using GooglePlayGames.BasicApi.SavedGame;
 using Newtonsoft.Json;
@@ -43,7 +44,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void RestoreAsksTheStoreOnlyOnce()
+        public void RestoreIsAskedAgainUntilItSucceeds()
         {
             TextWriter console = Console.Out;
             var log = new StringWriter();
@@ -53,9 +54,13 @@ namespace Game.Tests
                 Tap("settingsButton");
                 Tap("Restore");
                 int answers = Regex.Matches(log.ToString(), "Universal callback").Count;
+                Assert.False(Stats.IsPurchaseRestored);
+                StoreManger.AnswerPaid(true);
                 Tap("Restore");
-                Assert.True(answers > 0);
+                Assert.True(Regex.Matches(log.ToString(), "Universal callback").Count > answers);
                 Assert.True(Stats.IsPurchaseRestored);
+                answers = Regex.Matches(log.ToString(), "Universal callback").Count;
+                Tap("Restore");
                 Assert.Equal(answers, Regex.Matches(log.ToString(), "Universal callback").Count);
             }
             finally
@@ -79,6 +84,15 @@ namespace Game.Tests
             Assert.Contains("Version: " + Application.version, screen);
             Assert.Contains("Device: " + SystemInfo.deviceModel, screen);
             Assert.Contains("Settings: " + OnlineSettingsManager.Settings.Name, screen);
+        }
+
+        [Fact]
+        public void BackAfterOneVersionTapLeavesSettings()
+        {
+            Tap("settingsButton");
+            Tap("version");
+            Commands.Back();
+            Assert.Equal(GameState.TapToStart, State);
         }
 
         [Fact]
@@ -188,6 +202,26 @@ namespace Game.Tests
             Tap("mainButton");
             Assert.True(FB.IsLoggedIn);
             Assert.Equal(coins + settings.fbRewardCandies, Stats.Coins);
+        }
+
+        [Fact]
+        public void RunEndingThroughFacebookIncentiveShowsItsOwnMission()
+        {
+            Stats.OnboardingCount = 4;
+            Restart(true);
+            Stats.HighScore = OnlineSettingsManager.Settings.minimumScoreToDaily;
+            PlayAndCrash(10f);
+            Tap("closeButton");
+            Commands.Back();
+            Assert.Equal(GameState.Result, State);
+            Tap("PlayButton");
+            Commands.Pickup("Cheese");
+            Commands.Hit();
+            Tap("closeButton");
+            Assert.Contains("[FacebookPopUp]", Screen);
+            Commands.Back();
+            Assert.Equal(GameState.Result, State);
+            Assert.Contains("MissionClaimButton", Screen);
         }
 
         [Fact]

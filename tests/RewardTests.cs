@@ -53,6 +53,8 @@ namespace Game.Tests
             Assert.Contains("acceptLabel: ACCEPT", Screen);
             Tap("closeButton");
             Assert.Equal(GameState.Result, State);
+            Commands.Back();
+            Assert.Equal(GameState.TapToStart, State);
         }
 
         [Fact]
@@ -76,6 +78,9 @@ namespace Game.Tests
             FinishRun();
             Stats.Coins = 150;
             Tap("RouletteSpinButton");
+            Tap("closeButton");
+            Assert.Equal(0, Stats.OpenedChestsCount);
+            Tap("RouletteSpinButton");
             Assert.Contains("[SpentTokensPanelPopup]", Screen);
             Assert.Equal(GameState.Result, State);
             Assert.Equal(150, Stats.Coins);
@@ -93,6 +98,8 @@ namespace Game.Tests
             Assert.Equal(Settings.AdToCoinsReward, Stats.Coins);
             Assert.Contains("AdToCoinsCompleteLabel: " + Settings.AdToCoinsReward, Screen);
             Assert.DoesNotContain("AdToCoinsButton", Screen);
+            Commands.Back();
+            Assert.Equal(GameState.TapToStart, State);
         }
 
         [Fact]
@@ -145,11 +152,32 @@ namespace Game.Tests
             Assert.Contains("[GenericPanelPopup]", Screen);
             Assert.Equal(Settings.FreeGiftReward, Tokens());
             Assert.Equal(0, Stats.Coins);
+            Commands.Back();
+            Assert.DoesNotContain("[FreeGiftPanelPopup]", Screen);
+            Host.SetReachability(NetworkReachability.ReachableViaLocalAreaNetwork);
+            Tap("AdToCoinsButton");
+            Commands.Wait(1f);
+            Assert.Equal(Settings.FreeGiftReward, Tokens());
+        }
+
+        [Fact]
+        public void OfflineFreeGiftTellsTokensLeftCountingThoseHeld()
+        {
+            ShopItemCharacter locked = ShopManager.Instance.GetCharacter(CharacterType.Truffle);
+            ShopManager.Instance.NoBoughtCharacters.FindAll(c => c != locked).ForEach(c => c.OpenCharacter());
+            locked.AddTokens(3);
+            FinishRun();
+            Host.SetReachability(NetworkReachability.NotReachable);
+            Tap("FreeGiftButton");
+            Commands.Wait(3f);
+            Assert.Contains("amountLeft: " + (Settings.GetCharacterCost(locked.ID) - 3 - Settings.FreeGiftReward) + " more", Screen);
         }
 
         [Fact]
         public void SaveMeVideoWithoutNetworkShowsNoInternetAndDoesNotRevive()
         {
+            Stats.HighScore = 1000;
+            Stats.DailyScore = 1000;
             Stats.IsSaveMeVideo = true;
             PlayAndCrash(2f);
             Host.SetReachability(NetworkReachability.NotReachable);
@@ -158,6 +186,26 @@ namespace Game.Tests
             Commands.Wait(6f);
             Assert.NotEqual(GameState.Game, State);
             Assert.DoesNotContain("[SaveMePanelPopup]", Screen);
+            Assert.Equal(0, Stats.ReviveTokens);
+            Host.SetReachability(NetworkReachability.ReachableViaLocalAreaNetwork);
+            Tap("AdToCoinsButton");
+            Commands.Wait(1f);
+            Tap("PlayButton");
+            Commands.Wait(1f);
+            Commands.Hit();
+            Commands.Wait(2f);
+            Assert.Equal(GameState.Popup, State);
+            Assert.Equal(0, Stats.ReviveTokens);
+        }
+
+        [Fact]
+        public void SaveMeVideoRevivesWithoutPayingTokens()
+        {
+            Stats.IsSaveMeVideo = true;
+            PlayAndCrash(2f);
+            Tap("watchAndReviveButton");
+            Commands.Wait(3f);
+            Assert.Equal(GameState.Game, State);
             Assert.Equal(0, Stats.ReviveTokens);
         }
     }

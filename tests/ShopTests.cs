@@ -34,6 +34,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ShopBackReturnsToTheStartScreenItWasOpenedFrom()
+        {
+            FinishRun();
+            Tap("HomeButton");
+            Tap("coinButton");
+            Tap("back");
+            Assert.Equal(GameState.TapToStart, State);
+            Assert.Contains("[StartPanel]", Screen);
+        }
+
+        [Fact]
         public void CoinPurchaseAddsThePackOnlyWhenPaid()
         {
             Tap("coinButton");

@@ -1,5 +1,5 @@
 // Stands in for the device's store (Java class com.veltano.android.StoreManger, sic): prices the requested
-// products and answers every purchase as unpaid unless a test calls AnswerPaid(true).
+// products and answers every purchase and restore as unpaid unless a test calls AnswerPaid(true).
 using System.Collections.Generic;
 using System.Globalization;
 using Newtonsoft.Json;
@@ -79,7 +79,7 @@ namespace com.veltano.android
 
         public void RestoreCompletedTransactions()
         {
-            Answer(new Dictionary<string, object> { { "event", "restore" }, { "success", false }, { "ids", new string[0] } });
+            Answer(new Dictionary<string, object> { { "event", "restore" }, { "success", paid }, { "ids", new string[0] } });
         }
 
         public bool CanMakePurchase()
