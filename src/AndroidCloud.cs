@@ -123,7 +123,7 @@ public class AndroidCloud : SingletonMonoBehaviour<AndroidCloud> {
 	/// </summary>
 	void ResolveConflict(IConflictResolver resolver, ISavedGameMetadata original, byte[] originalData, ISavedGameMetadata unmerged, byte[] unmergedData)
 	{
-		// Resolve between conflicts by decoding them and choosing the maximum score.
+		// Resolve between conflicts by decoding them and choosing the higher high score.
 		if (originalData == null)
 		{
 			resolver.ChooseMetadata(unmerged);
@@ -141,12 +141,12 @@ public class AndroidCloud : SingletonMonoBehaviour<AndroidCloud> {
 			string unmergedStr = System.Text.Encoding.ASCII.GetString(unmergedData);
 			Debug.Log("UNMERGED STRING: " + unmergedStr);
 
-			// Text that does not parse as an integer counts as 0.
+			// Each save is the JSON map that StringToGameData reads; its high score is compared.
 			int originalScore;
-			int.TryParse(originalStr, out originalScore);
+			originalScore = StringToGameData(originalStr)["highscore"];
 			Debug.Log("ORIGINAL NUMBER: " + originalScore);
 			int unmergedScore;
-			int.TryParse(unmergedStr, out unmergedScore);			
+			unmergedScore = StringToGameData(unmergedStr)["highscore"];
 			Debug.Log("UNMERGED NUMBER: " + unmergedScore);
 			
 			// Higher score wins

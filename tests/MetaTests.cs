@@ -2,12 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Text;
 using System.Text.RegularExpressions;
 using Example;
 using Facebook.Unity;
-using GooglePlayGames.BasicApi.SavedGame;
 using Newtonsoft.Json;
 using UnityEngine;
 using UnityHost;
@@ -228,26 +225,21 @@ namespace Game.Tests
             Assert.Equal(4, Stats.GetCharacterTokens("character.cupcake"));
         }
 
-        class Meta : IConflictResolver, ISavedGameMetadata
-        {
-            public ISavedGameMetadata Chosen;
-            public string Filename { get { return "SavedMatchv2"; } }
-            public void ChooseMetadata(ISavedGameMetadata chosen) { Chosen = chosen; }
-        }
-
         [Theory]
-        [InlineData("5", "9", false)]
-        [InlineData("9", "5", true)]
-        [InlineData("7", "7", true)]
-        [InlineData(null, "3", false)]
-        [InlineData("3", null, true)]
-        public void CloudConflictKeepsHigherNumber(string original, string unmerged, bool keepsOriginal)
+        [InlineData(50, 500)]
+        [InlineData(500, 50)]
+        public void CloudConflictKeepsHigherHighScore(int mine, int otherDevice)
         {
-            Meta resolver = new Meta(), mine = new Meta(), theirs = new Meta();
-            Func<string, byte[]> bytes = s => s == null ? null : Encoding.ASCII.GetBytes(s);
-            typeof(AndroidCloud).GetMethod("ResolveConflict", BindingFlags.Instance | BindingFlags.NonPublic)
-                .Invoke(AndroidCloud.Instance, new object[] { resolver, mine, bytes(original), theirs, bytes(unmerged) });
-            Assert.Same(keepsOriginal ? mine : theirs, resolver.Chosen);
+            string file = Path.Combine(DataPath, "savedgames", "SavedMatchv2");
+            var save = JsonConvert.DeserializeObject<Dictionary<string, int>>(File.ReadAllText(file));
+            save["highscore"] = mine;
+            File.WriteAllText(file, JsonConvert.SerializeObject(save));
+            save["highscore"] = otherDevice;
+            File.WriteAllText(file + ".other", JsonConvert.SerializeObject(save));
+
+            Restart(true);
+            Assert.Equal(500, Stats.HighScore);
+            Assert.Equal(500, JsonConvert.DeserializeObject<Dictionary<string, int>>(File.ReadAllText(file))["highscore"]);
         }
     }
 }

@@ -1,4 +1,5 @@
-// Stands in for Google Play Games' saved games: each saved game is a file under persistentDataPath/savedgames.
+// Stands in for Google Play Games' saved games: each saved game is a file under persistentDataPath/savedgames;
+// another device's copy of a save is a file beside it named like it plus ".other".
 using System;
 using System.IO;
 using UnityEngine;
@@ -15,7 +16,8 @@ namespace GooglePlayGames.BasicApi.SavedGame
     }
 
     /// <summary>
-    /// Never called here: on one machine there is only one copy, so conflicts do not occur.
+    /// Called on opening a save when another device's copy waits beside it: original is this save,
+    /// unmerged the other copy.
     /// </summary>
     public delegate void ConflictCallback(IConflictResolver resolver, ISavedGameMetadata original, byte[] originalData, ISavedGameMetadata unmerged, byte[] unmergedData);
 
@@ -67,9 +69,24 @@ namespace GooglePlayGames.BasicApi.SavedGame
     /// </summary>
     internal class LocalSavedGameClient : ISavedGameClient
     {
+        /// <summary>
+        /// A conflict keeps the copy the resolver chose as the save, and the other copy is gone.
+        /// </summary>
         public void OpenWithManualConflictResolution(string filename, DataSource source, bool prefetchDataOnConflict, ConflictCallback conflictCallback, Action<SavedGameRequestStatus, ISavedGameMetadata> completedCallback)
         {
-            completedCallback(SavedGameRequestStatus.Success, new SavedGameMetadata(filename));
+            SavedGameMetadata save = new SavedGameMetadata(filename), other = new SavedGameMetadata(filename);
+            string otherPath = save.Path + ".other";
+            if (File.Exists(otherPath))
+            {
+                Resolver resolver = new Resolver();
+                conflictCallback(resolver, save, File.Exists(save.Path) ? File.ReadAllBytes(save.Path) : null, other, File.ReadAllBytes(otherPath));
+                if (resolver.Chosen == other)
+                {
+                    File.Copy(otherPath, save.Path, true);
+                }
+                File.Delete(otherPath);
+            }
+            completedCallback(SavedGameRequestStatus.Success, save);
         }
 
         public void ReadBinaryData(ISavedGameMetadata metadata, Action<SavedGameRequestStatus, byte[]> completedCallback)
@@ -84,6 +101,16 @@ namespace GooglePlayGames.BasicApi.SavedGame
             Directory.CreateDirectory(System.IO.Path.GetDirectoryName(path));
             File.WriteAllBytes(path, updatedBinaryData);
             callback(SavedGameRequestStatus.Success, metadata);
+        }
+    }
+
+    internal class Resolver : IConflictResolver
+    {
+        public ISavedGameMetadata Chosen;
+
+        public void ChooseMetadata(ISavedGameMetadata chosenMetadata)
+        {
+            Chosen = chosenMetadata;
         }
     }
 }
