@@ -2,8 +2,8 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// The flying character: it flies on while a run goes on (the level moves past it), reports the distance, collects pickups and
-/// crashes into blocks unless shielded.
+/// The flying character: it flies on while a run goes on (the level moves past it), reports the
+/// distance, collects pickups and crashes into blocks unless shielded.
 /// </summary>
 public class Character : MonoBehaviour
 {
