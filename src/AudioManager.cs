@@ -44,14 +44,11 @@ public class AudioManager : SingletonMonoBehaviour<AudioManager>
     }
 
     /// <summary>
-    /// Plays the sound with the given name, unless sounds are switched off.
+    /// Plays the sound with the given name, unless sounds are switched off (SoundManager checks).
     /// </summary>
     public static void PlayAudioWithKey(string key)
     {
-        if (Instance.IsSoundsEnabled)
-        {
-            SoundManager.Instance.Play(key);
-        }
+        SoundManager.Instance.Play(key);
     }
 
     private void SetSounds(bool enabled)
