@@ -174,12 +174,10 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
     }
 
     /// <summary>
-    /// The character crashed: the run's score counts for the session's best, and after a short
-    /// delay the save-me offer opens.
+    /// The character crashed: after a short delay the save-me offer opens.
     /// </summary>
     public void Crash()
     {
-        StatisticsManager.Instance.SessionHighScore = Mathf.Max(StatisticsManager.Instance.SessionHighScore, StatisticsManager.Instance.Score);
         int task = ++stateTask;
         Scheduler.Instance.CallMethodWithDelay(this, () =>
         {

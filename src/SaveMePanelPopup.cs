@@ -371,6 +371,7 @@ public class SaveMePanelPopup : PanelPopup
             { "Revives", StatisticsManager.Instance.ReviveTokens },
         };
         AnalyticsManager.Instance.LogFlowEvent("UI_Screen_GameoverUI", args);
+        StatisticsManager.Instance.SessionHighScore = Mathf.Max(StatisticsManager.Instance.SessionHighScore, StatisticsManager.Instance.Score);
 
 
         // Facebook incentive appears at most once per session, from the second game on, for

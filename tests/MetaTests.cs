@@ -177,8 +177,11 @@ namespace Game.Tests
         public void FacebookIncentiveLogInRewardsOnce()
         {
             Settings settings = OnlineSettingsManager.Settings;
-            Stats.HighScore = settings.minimumScoreToDaily;
-            PlayAndCrash(10f);
+            // The pineapple's points still fly at the crash, yet count for the session's best.
+            Tap("playButton");
+            Commands.Wait(3f);
+            Commands.Pickup("Pineapple");
+            Commands.Hit();
             Tap("closeButton");
             Tap("closeButton");
             Tap("PlayButton");
