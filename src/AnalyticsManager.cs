@@ -39,7 +39,7 @@ public class AnalyticsManager : SingletonMonoBehaviour<AnalyticsManager>
 
     private bool isReady;
     private Dictionary<string, object> commonData = new Dictionary<string, object>();
-    private Stack<Action> stackedLogs = new Stack<Action>();
+    private Queue<Action> stackedLogs = new Queue<Action>();
 
     protected override void Awake()
     {
@@ -74,9 +74,9 @@ public class AnalyticsManager : SingletonMonoBehaviour<AnalyticsManager>
         }
         else
         {
-            // Calls made before setup are held and replayed once setup ends. The stack pops them
-            // last-in first-out, so they are sent in the reverse of the order they were made.
-            stackedLogs.Push(() => LogEvent(eventName, stats));
+            // Calls made before setup are held and replayed once setup ends, in the order they were
+            // made.
+            stackedLogs.Enqueue(() => LogEvent(eventName, stats));
         }
     }
 
@@ -98,7 +98,7 @@ public class AnalyticsManager : SingletonMonoBehaviour<AnalyticsManager>
         {
             // This lambda captures the local stats, which may already have been set to a new empty
             // dictionary when it is null.
-            stackedLogs.Push(() => LogFlowEvent(eventName, stats));
+            stackedLogs.Enqueue(() => LogFlowEvent(eventName, stats));
         }
     }
 
@@ -113,7 +113,7 @@ public class AnalyticsManager : SingletonMonoBehaviour<AnalyticsManager>
         }
         else
         {
-            stackedLogs.Push(() => LogFBEvent(eventName, productD));
+            stackedLogs.Enqueue(() => LogFBEvent(eventName, productD));
         }
     }
 
@@ -148,7 +148,7 @@ public class AnalyticsManager : SingletonMonoBehaviour<AnalyticsManager>
         }
         else
         {
-            stackedLogs.Push(() => LogFBPurchase(price, currencyISO, product));
+            stackedLogs.Enqueue(() => LogFBPurchase(price, currencyISO, product));
         }
     }
 
@@ -277,9 +277,8 @@ public class AnalyticsManager : SingletonMonoBehaviour<AnalyticsManager>
         {
             countryCode = geodata.country_code;
         }
-        // new DateTime() is 0001-01-01, so the offset is taken for that date, not for today. Any
-        // daylight-saving shift in effect now is not included.
-        TimeSpan offset = TimeZone.CurrentTimeZone.GetUtcOffset(new DateTime());
+        // The offset in effect now, daylight-saving shift included.
+        TimeSpan offset = TimeZone.CurrentTimeZone.GetUtcOffset(DateTime.Now);
 
         float tz_offset = (float)offset.TotalHours;
 
@@ -326,12 +325,12 @@ public class AnalyticsManager : SingletonMonoBehaviour<AnalyticsManager>
         EventLogger.instance.SendOnPause(false, 3.0f, 2.0f);
 
         // isReady must be set before the queue is drained. Otherwise each replayed call would just
-        // push itself back onto the stack and the loop would never end.
+        // put itself back in the queue and the loop would never end.
         isReady = true;
 
         while (stackedLogs.Count > 0)
         {
-            Action action = stackedLogs.Pop();
+            Action action = stackedLogs.Dequeue();
             action();
         }
 
@@ -374,8 +373,7 @@ public class AnalyticsManager : SingletonMonoBehaviour<AnalyticsManager>
         parameters.Add("TestVariation", commonData["TestVariation"]);
         parameters.Add("CountIAP", stats.IAPCompleted);
         parameters.Add("TotalSessions", stats.GamesCount);
-        // The key says minutes, but the value is total seconds.
-        parameters.Add("TotaInGameMinutesPlayed", stats.TotalGameTime.TotalSeconds);
+        parameters.Add("TotaInGameMinutesPlayed", stats.TotalMinutesPlayed);
         parameters.Add("MissionsCompleted", stats.TotalMissionProgress);
 
         return parameters;

@@ -17,6 +17,9 @@ public class AndroidCloud : SingletonMonoBehaviour<AndroidCloud> {
 
 	bool initialized = false;
 	public bool isInitialized;
+	// Set once the cloud data is read; before that SetInt saves nothing, so the -1 placeholders
+	// never overwrite the stored progress.
+	bool loaded = false;
 
 	public string SAVED_GAME_NAME = "SavedMatchv2";
 	/// Storage
@@ -98,8 +101,8 @@ public class AndroidCloud : SingletonMonoBehaviour<AndroidCloud> {
 	}
 
 	/// <summary>
-	/// A save without facebook_cloud_bool or onboarding_save gets them from StatisticsManager's
-	/// current values, so SetUpData can index them.
+	/// A save without facebook_cloud_bool, onboarding_save or a character's ProductID gets them from
+	/// StatisticsManager's current values, so SetUpData can index them.
 	/// </summary>
 	Dictionary<string,int> StringToGameData (string gameData) {
 
@@ -112,6 +115,13 @@ public class AndroidCloud : SingletonMonoBehaviour<AndroidCloud> {
 
 		if(!tempSavedDic.ContainsKey("onboarding_save")) {
 			tempSavedDic.Add("onboarding_save", SingletonMonoBehaviour<StatisticsManager>.Instance.OnBoardingMissionsSaved);
+		}
+
+		for (int i = 0; i < SingletonMonoBehaviour<ShopManager>.Instance.AvailableCharacters.Count; i++) {
+			string productID = SingletonMonoBehaviour<ShopManager>.Instance.AvailableCharacters[i].ProductID;
+			if(!tempSavedDic.ContainsKey(productID)) {
+				tempSavedDic.Add(productID, SingletonMonoBehaviour<StatisticsManager>.Instance.GetCharacterTokens(productID));
+			}
 		}
 
 		return tempSavedDic;
@@ -189,6 +199,7 @@ public class AndroidCloud : SingletonMonoBehaviour<AndroidCloud> {
 
         if (status == SavedGameRequestStatus.Success)
         {
+			loaded = true;
 			string data;
 			
 			// An empty save is treated as a new player: all keys go to 0 and are written back, and
@@ -290,7 +301,8 @@ public class AndroidCloud : SingletonMonoBehaviour<AndroidCloud> {
 	}
 
 	/// <summary>
-	/// Assignment through the indexer adds an unknown key instead of throwing.
+	/// Assignment through the indexer adds an unknown key instead of throwing. Before the cloud
+	/// data is read the value is only kept, and the read replaces it.
 	/// </summary>
 	public void SetInt (string key, int value) {
 
@@ -299,6 +311,9 @@ public class AndroidCloud : SingletonMonoBehaviour<AndroidCloud> {
 		}
 
 		savedDicData[key] = value;
+		if (!loaded) {
+			return;
+		}
 		SaveGame();
 
         if (key != "total_experience-key")

@@ -81,9 +81,12 @@ public class DailyChallengeManager : SingletonMonoBehaviour<DailyChallengeManage
         }
     }
 
+    /// <summary>
+    /// Whole seconds: a float would round the day's last fraction of a second up to a full day.
+    /// </summary>
     private float SecondsLeftInDay
     {
-        get { return Math.Max(0f, (float)(DayEnd - DateTime.UtcNow).TotalSeconds); }
+        get { return Math.Max(0f, (float)Math.Floor((DayEnd - DateTime.UtcNow).TotalSeconds)); }
     }
 
     private DateTime DayEnd

@@ -22,5 +22,6 @@ public class FacebookPicturePicker : SingletonMonoBehaviour<FacebookPicturePicke
 		if(fbuser.fbldb != null) {
 			fbuser.fbldb.SetImage(image.texture);
 		}
+		image.Dispose();
 	}
 }

@@ -18,6 +18,11 @@ public class FacebookScorePicker : SingletonMonoBehaviour<FacebookScorePicker> {
 
 		Debug.Log(result.RawResult);
 
+		// A failed or cancelled request carries no score list; the scores keep their values.
+		if (result.ResultDictionary == null || !result.ResultDictionary.ContainsKey("data")) {
+			return;
+		}
+
 		List<object> values = (List<object>)result.ResultDictionary ["data"];
 
 		foreach (var entry in values) {

@@ -13,7 +13,8 @@ public class Geodata {
 
     /// <summary>
     /// Starts the request through CoroutineUtil because this class is not a MonoBehaviour. The
-    /// callback always runs, getting null after a network error or an empty body.
+    /// callback always runs, getting null after a network error, an empty body or a body that is
+    /// not the service's JSON (an HTTP error page).
     /// </summary>
     public void GetData(Action<DataModel> callback)
     {
@@ -38,7 +39,14 @@ public class Geodata {
                 {
                     // Newtonsoft maps JSON keys to fields by name, so DataModel's field names must
                     // match the service's keys.
-                    data = JsonConvert.DeserializeObject<DataModel>(result);
+                    try
+                    {
+                        data = JsonConvert.DeserializeObject<DataModel>(result);
+                    }
+                    catch (JsonException)
+                    {
+                        // data stays null, as after a network error.
+                    }
                 }
             }
 

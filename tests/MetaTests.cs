@@ -257,7 +257,9 @@ namespace Game.Tests
             Assert.Equal(77, saved["coins"]);
             Assert.Equal(0, Stats.Coins);
 
-            new GameObject("OtherDevice").AddComponent<AndroidCloud>().Initialize();
+            AndroidCloud otherDevice = new GameObject("OtherDevice").AddComponent<AndroidCloud>();
+            otherDevice.SetInt("coins", 5);
+            otherDevice.Initialize();
             Assert.Equal(77, Stats.Coins);
             Assert.Equal(4, Stats.GetCharacterTokens("character.cupcake"));
         }

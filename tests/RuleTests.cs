@@ -113,10 +113,13 @@ namespace Game.Tests
         {
             Stats.IsFacebookGiftCloudSaved = 1;
             Stats.OnBoardingMissionsSaved = 1;
+            Stats.ProductID = "character.cupcake";
+            Stats.CharacterTokens = 3;
             string file = Path.Combine(DataPath, "savedgames", "SavedMatchv2");
             var old = JsonConvert.DeserializeObject<Dictionary<string, int>>(File.ReadAllText(file));
             old.Remove("facebook_cloud_bool");
             old.Remove("onboarding_save");
+            old.Remove("character.cupcake");
             old["coins"] = 12;
             File.WriteAllText(file, JsonConvert.SerializeObject(old));
 
@@ -126,6 +129,7 @@ namespace Game.Tests
             Assert.Equal(1, Stats.IsFacebookGiftCloudSaved);
             Assert.Equal(1, Stats.OnBoardingMissionsSaved);
             Assert.Equal(1, cloud.GetInt("facebook_cloud_bool"));
+            Assert.Equal(3, Stats.GetCharacterTokens("character.cupcake"));
         }
     }
 }

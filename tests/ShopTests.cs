@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using com.veltano.android;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -51,7 +53,13 @@ namespace Game.Tests
             Tap("fewCoins");
             Assert.Equal(0, Stats.Coins);
             StoreManger.AnswerPaid(true);
+            PlayerPrefs.SetFloat("total_game_seconds", 600);
+            TextWriter console = Console.Out;
+            var log = new StringWriter();
+            Console.SetOut(log);
             Tap("fewCoins");
+            Console.SetOut(console);
+            Assert.Contains("TotaInGameMinutesPlayed=10,", log.ToString());
             Assert.Equal(Settings.CoinPack1, Stats.Coins);
             Tap("coinsBucket");
             Assert.Equal(Settings.CoinPack1 + Settings.CoinPack2, Stats.Coins);

@@ -1,11 +1,12 @@
 // Stand-in for the engine's WWW download: a request started at construction (the same real request
 // as UnityWebRequest's), waited on by yielding it in a coroutine, and WWW.EscapeURL.
+using System;
 using System.Text;
 using UnityEngine.Networking;
 
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
         private readonly WebDownload download;
         private Texture2D loadedTexture;
@@ -59,6 +60,13 @@ namespace UnityEngine
                 }
                 return loadedTexture;
             }
+        }
+
+        /// <summary>
+        /// Nothing native to release; a download still running finishes on its own.
+        /// </summary>
+        public void Dispose()
+        {
         }
 
         /// <summary>
