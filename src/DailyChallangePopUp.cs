@@ -38,7 +38,7 @@ public class DailyChallangePopUp : PanelPopup
     public List<Condition.PropertyType> propertyTypes;
 
     private List<GameObject> InstantiatedPickups;
-    private List<GameObject> pickupImages;
+    private List<GameObject> pickupImages = new List<GameObject>();
     private Dictionary<Condition.PropertyType, Sprite> enabledDictionary;
     private Dictionary<Condition.PropertyType, Sprite> disabledDictionary;
 
@@ -65,8 +65,8 @@ public class DailyChallangePopUp : PanelPopup
     public void Initialize()
     {
         // Building waits 0.1 seconds. Passing this as the owner ties the delayed call to this
-        // popup.
-        Scheduler.Instance.CallMethodWithDelay(this, () => { InitDailyMission(); }, 0.1f);
+        // popup; a popup closed meanwhile is not built.
+        Scheduler.Instance.CallMethodWithDelay(this, () => { if (!isHiding) { InitDailyMission(); } }, 0.1f);
     }
     /// <summary>
     /// Turns the SriteList into a Dictionary for faster retreaval
@@ -78,7 +78,8 @@ public class DailyChallangePopUp : PanelPopup
         // spritesEnabled, and Add throws on a repeated property type.
         enabledDictionary = new Dictionary<Condition.PropertyType, Sprite>();
         disabledDictionary = new Dictionary<Condition.PropertyType, Sprite>();
-        // HidePopup walks this list, so it exists only after the first InitDailyMission.
+        // HidePopup walks this list; it exists from the start, so a close before the first
+        // InitDailyMission finds it empty.
         pickupImages = new List<GameObject>();
         for (int i = 0; i < spritesEnabled.Count; i++)
         {
@@ -246,7 +247,7 @@ public class DailyChallangePopUp : PanelPopup
             particle.gameObject.SetActive(false);
         }
         // Turns off unnecesary game effects
-        SkinComponent skinComponent = shopItem.SkinComponent;
+        SkinComponent skinComponent = clone.SkinComponent;
         if (skinComponent != null)
         {
             skinComponent.SwitchEffectsGUI(true);

@@ -161,7 +161,7 @@ public class DistancePanel : PanelBase
         scorePointsLabelTransform.DOComplete(true);
 
         scorePointsLabelGameObject.SetActive(true);
-        string score = StatisticsManager.Instance.IsMultiplierActive ? scorePoints + " <color \x23FFBA00FF>x2</color>" : scorePoints.ToString();
+        string score = StatisticsManager.Instance.IsMultiplierActive ? scorePoints + " <color=\x23FFBA00FF>x2</color>" : scorePoints.ToString();
         scorePointsLabel.text = score;
 
         // These fixed offsets map the pickup position to the spot where the label starts.

@@ -219,5 +219,6 @@ public class LeaderBoardPanel : PanelPopup {
                 Destroy(item.gameObject);
             }
         }
+        fakeFBFriendsLeaderboardObjects.Clear();
     }
 }

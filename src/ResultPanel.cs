@@ -576,10 +576,6 @@ public class ResultPanel : PanelBase
     }
     void AdCoins_OnClick()
     {
-        // The handler is added before the network and ad checks. It removes itself only when a
-        // reward callback arrives, so repeated clicks without a video can add it more than once.
-        Ads.OnRewardGranted += OnAdCoinsVideoEndedHandler;
-
         if (Application.internetReachability == NetworkReachability.NotReachable)
         {
             SingletonMonoBehaviour<UIManager>.Instance.OpenModal<GenericPanelPopup>().SetGenericPopup(
@@ -591,6 +587,9 @@ public class ResultPanel : PanelBase
         {
             HideProposal(ProposalMenuType.AdToCoins);
 
+            // The handler is added only when a video is shown; it removes itself when the reward
+            // callback arrives.
+            Ads.OnRewardGranted += OnAdCoinsVideoEndedHandler;
             afterVideoAction = AfterVideoAction.AdToCoin;
 
             MediationWrapper.ShowVideo();
@@ -791,7 +790,6 @@ public class ResultPanel : PanelBase
 
     void ShowFreeRouletteVideo()
     {
-        Ads.OnRewardGranted += OnVideoEndedEventhandler;
         if (Application.internetReachability == NetworkReachability.NotReachable)
         {
             SingletonMonoBehaviour<UIManager>.Instance.OpenModal<GenericPanelPopup>().SetGenericPopup(
@@ -801,6 +799,7 @@ public class ResultPanel : PanelBase
         }
         else if (MediationWrapper.IsVideoAvailable())
         {
+            Ads.OnRewardGranted += OnVideoEndedEventhandler;
             afterVideoAction = AfterVideoAction.FreeSpin;
             MediationWrapper.ShowVideo();
         }
@@ -869,7 +868,6 @@ public class ResultPanel : PanelBase
     /// </summary>
     void TryFree_OnClick()
     {
-        Ads.OnRewardGranted += OnVideoEndedEventhandler;
         if (Application.internetReachability == NetworkReachability.NotReachable)
         {
             GenericPanelPopup popup = SingletonMonoBehaviour<UIManager>.Instance.OpenModal<GenericPanelPopup>();
@@ -881,6 +879,7 @@ public class ResultPanel : PanelBase
         else if (MediationWrapper.IsVideoAvailable())
         {
 
+            Ads.OnRewardGranted += OnVideoEndedEventhandler;
             AdvertisingManager.Instance.AnalyticsVideoType = "video.freetry";
             MediationWrapper.ShowVideo();
 
@@ -1400,6 +1399,7 @@ public class ResultPanel : PanelBase
         else
         {
             SingletonMonoBehaviour<GameManager>.Instance.CurrentGameState = GameState.Result;
+            Ads.OnRewardGranted -= OnVideoEndedEventhandler;
         }
     }
 

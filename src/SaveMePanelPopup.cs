@@ -98,8 +98,9 @@ public class SaveMePanelPopup : PanelPopup
         PopUpTimer();
         ReviveTimer();
 
-        // Back key counts as skipping the offer, but only while the game is in the popup state.
-        if (Input.GetKeyDown(KeyCode.Escape) && GameManager.Instance.CurrentGameState == GameState.Popup)
+        // Back key counts as skipping the offer, but only while the game is in the popup state and
+        // the close button is not disabled for a paid revive.
+        if (Input.GetKeyDown(KeyCode.Escape) && GameManager.Instance.CurrentGameState == GameState.Popup && closeButton.enabled)
         {
             CloseButton_OnClick();
         }

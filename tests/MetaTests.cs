@@ -121,6 +121,11 @@ namespace Game.Tests
         [Fact]
         public void DailyChallengeButtonShowsMissionAndTimer()
         {
+            // The back key before the popup is built closes it.
+            Host.Tap(Commands.Buttons().Find(b => b.name == "dailyChallengeButton"));
+            Host.PressKey(KeyCode.Escape);
+            Host.Run(0.5f);
+            Assert.Empty(Host.Errors);
             Tap("dailyChallengeButton");
             string screen = Screen;
             Assert.Contains("[DailyChallangePopUp]", screen);
