@@ -204,7 +204,7 @@ public class DistancePanel : PanelBase
             currentExperience = StatisticsManager.Instance.CurrentLevelExperience;
             // For example, at level 4 this is 36 + 16 = 52.
             levelExperience = 36 + StatisticsManager.Instance.CurrentLevelFromTotalExperience * StatisticsManager.Instance.CurrentLevelFromTotalExperience;
-            levelProgress.fillAmount = ((float)currentExperience + (float)levelExperience) / (float)levelExperience;
+            levelProgress.fillAmount = ((float)currentExperience + levelExperience) / levelExperience;
         }
     }
 

@@ -24,7 +24,7 @@ public class ObjectFromPool : MonoBehaviour {
 			if(poolReference == null) {
 				// The lookup uses this object's name, so the object must carry the name its pool
 				// was created under.
-				poolReference = CachedPoolManager.PoolForObject(this) as ObjectPoolRoot;
+				poolReference = CachedPoolManager.PoolForObject(this);
 			}
 			return poolReference;
 		}
@@ -34,7 +34,7 @@ public class ObjectFromPool : MonoBehaviour {
 	ObjectPoolManager CachedPoolManager {
 		get {
 			if(cachedPoolManager == null) {
-				cachedPoolManager = SingletonMonoBehaviour<ObjectPoolManager>.Instance as ObjectPoolManager;
+				cachedPoolManager = SingletonMonoBehaviour<ObjectPoolManager>.Instance;
 			}
 			return cachedPoolManager;
 		}

@@ -17,7 +17,7 @@ public class ObjectPoolManager : SingletonMonoBehaviour<ObjectPoolManager> {
 			go.name = prefab.name;
 			go.transform.position = Vector3.zero;
 			go.transform.parent = transform;
-			root = go.AddComponent<ObjectPoolRoot>() as ObjectPoolRoot;
+			root = go.AddComponent<ObjectPoolRoot>();
             
             root.prefab = prefab.gameObject;
             
