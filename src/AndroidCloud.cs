@@ -152,11 +152,9 @@ public class AndroidCloud : SingletonMonoBehaviour<AndroidCloud> {
 			Debug.Log("UNMERGED STRING: " + unmergedStr);
 
 			// Each save is the JSON map that StringToGameData reads; its high score is compared.
-			int originalScore;
-			originalScore = StringToGameData(originalStr)["highscore"];
+			int originalScore = StringToGameData(originalStr)["highscore"];
 			Debug.Log("ORIGINAL NUMBER: " + originalScore);
-			int unmergedScore;
-			unmergedScore = StringToGameData(unmergedStr)["highscore"];
+			int unmergedScore = StringToGameData(unmergedStr)["highscore"];
 			Debug.Log("UNMERGED NUMBER: " + unmergedScore);
 			
 			// Higher score wins

@@ -20,9 +20,8 @@ public static class CloudManager {
     /// </summary>
     public static int GetInt(string id)
     {
-        int value = 0;
         Debug.Log("Value for android cloud : " + id);
-        value = SingletonMonoBehaviour<AndroidCloud>.Instance.GetInt(id);
+        int value = SingletonMonoBehaviour<AndroidCloud>.Instance.GetInt(id);
         Debug.Log("Value from android cloud : " + id + " : " + value);
         return value;
     }

@@ -238,8 +238,7 @@ public class DailyChallangePopUp : PanelPopup
             new Vector3(0, -30, 35) :
             new Vector3(5, 35, 10);
         // Turns off unnecesary UI Effects
-        ParticleSystem[] childrenparticles;
-        childrenparticles = clone.GetComponentsInChildren<ParticleSystem>();
+        ParticleSystem[] childrenparticles = clone.GetComponentsInChildren<ParticleSystem>();
         foreach (ParticleSystem particle in childrenparticles)
         {
             // Particle children are disabled on the clone only. The shop item itself is left as it

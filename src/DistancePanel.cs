@@ -273,11 +273,6 @@ public class DistancePanel : PanelBase
             return;
         }
 
-        string scoreString = distance.ToString();
-        int charCount = scoreString.Length;
-
-        charCount *= 2;
-
         distanceLabel.text = distance.ToString();
         // A repeated value does not bounce again, so a distance that stays on 100 bounces once.
         if (previousScore != distance)

@@ -124,7 +124,6 @@ public class HighscorePanelPopup : PanelPopup {
         () => {
             Destroy(instParticle.gameObject);
         }, 1f);
-        int randomSound = Random.Range(0, 2);// two different sound effects for fireworks
         AudioManager.PlayAudioWithKey(Random.Range(0f, 1f) > 0.5f ? "new_fireworks_1" : "new_fireworks_2");
     }
 

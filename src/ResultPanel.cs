@@ -1483,11 +1483,10 @@ public class ResultPanel : PanelBase
         SingletonMonoBehaviour<GameCenterManager>.Instance.ReportCharactersCount(ShopManager.Instance.BoughtCharacters.Count);
         // analytics
         StatisticsManager service = StatisticsManager.Instance;
-        int i = service.CharactersBoughtOnBucks;
         string eventKey = null;
         // Only the first and second characters bought for real money send a charbuy analytics
         // event.
-        switch (i)
+        switch (service.CharactersBoughtOnBucks)
         {
             case 1:
                 eventKey = "charbuy.first";

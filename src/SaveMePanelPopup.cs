@@ -83,8 +83,7 @@ public class SaveMePanelPopup : PanelPopup
             // A negative balance is shown as 0 rather than as a minus figure.
             if (StatisticsManager.Instance.ReviveTokens < 0)
             {
-                var count = 0;
-                reviveTokenLabel.text = count.ToString();
+                reviveTokenLabel.text = "0";
             }
             else
             {

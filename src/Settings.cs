@@ -444,9 +444,7 @@ public class Settings
     /// </summary>
     public int GetCharacterCost(CharacterType character)
     {
-        int id = (int)character;
-
-        return GetCharacterCost(id);
+        return GetCharacterCost((int)character);
     }
 
     /// <summary>
