@@ -21,10 +21,10 @@ public class CandyRewardPopup : PanelPopup
     /// <summary>
     /// The description is shown as given, followed by the reward.
     /// </summary>
-    public void SetCandyPopup(int reward, string titleKey, string descText, string buttonKey)
+    public void SetCandyPopup(int reward, string titleKey, string description, string buttonKey)
     {
         titleText.text = LocalisationManager.LocalizedStringOrSource(titleKey);
-        this.descText.text = descText + " " + reward;
+        descText.text = description + " " + reward;
         buttonText.text = LocalisationManager.LocalizedStringOrSource(buttonKey);
     }
 

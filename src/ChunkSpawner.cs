@@ -21,9 +21,9 @@ public class ChunkSpawner : SingletonMonoBehaviour<ChunkSpawner>
     /// <summary>
     /// Starts the layout again from the beginning of the level; true also removes the old chunks.
     /// </summary>
-    public void ResetGeneration(bool value)
+    public void ResetGeneration(bool removeOldChunks)
     {
-        if (value)
+        if (removeOldChunks)
         {
             ChunkCleaner.Instance.Clean();
         }

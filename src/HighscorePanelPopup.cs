@@ -115,9 +115,9 @@ public class HighscorePanelPopup : PanelPopup {
     }
 
     private void RandomExplosion() {
-        int randomY = Random.Range(-3, 3);//Minimum value inclusive, maximum exclusive.
-        int randomX = Random.Range(95, 105);//Minimum value inclusive, maximum exclusive.
-        Vector3 position = new Vector3(randomY, randomX, 90f);
+        int randomX = Random.Range(-3, 3);//Minimum value inclusive, maximum exclusive.
+        int randomY = Random.Range(95, 105);//Minimum value inclusive, maximum exclusive.
+        Vector3 position = new Vector3(randomX, randomY, 90f);
         ParticleSystem instParticle = Instantiate(highScoreExplosions, position, Quaternion.identity);
         instParticle.Play();
         Scheduler.Instance.CallMethodWithDelay(this,

@@ -21,8 +21,8 @@ public class NewCharacterPopUp : PanelPopup
 
     public void NewCharacterInfo(CharacterType type)
     {
-        string name = ShopManager.Instance.GetCharacter(type).LocalizedName;
-        titleText.text = LocalisationManager.Instance.GetTextByKey(TITLE_KEY) + " " + name;
+        string characterName = ShopManager.Instance.GetCharacter(type).LocalizedName;
+        titleText.text = LocalisationManager.Instance.GetTextByKey(TITLE_KEY) + " " + characterName;
     }
 
     private void CloseButton_OnClick()

@@ -1172,9 +1172,9 @@ public class ResultPanel : PanelBase
     /// </summary>
     private void SetMissionTimerProposal()
     {
-        int freeChestSecTimer = (int)ProposalManager.Instance.NextMissionTimer.TimerInSeconds;
+        int nextMissionSecTimer = (int)ProposalManager.Instance.NextMissionTimer.TimerInSeconds;
 
-        NextMissionTimer_OnTimerChanged(freeChestSecTimer);
+        NextMissionTimer_OnTimerChanged(nextMissionSecTimer);
     }
 
     /// <summary>

@@ -176,10 +176,10 @@ public class SaveMePanelPopup : PanelPopup
         shopItemCharacter =
             Instantiate(ShopManager.Instance.GetCharacter((CharacterType) StatisticsManager.Instance.CurrentCharacterID));
 
-        SetFreeGiftPopUp();
+        PlaceCharacter();
     }
 
-    private void SetFreeGiftPopUp()
+    private void PlaceCharacter()
     {
         var trans = shopItemCharacter.transform;
         trans.parent = characterParent;

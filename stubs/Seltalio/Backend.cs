@@ -46,11 +46,11 @@ namespace Seltalio.Common.Backend
             File.AppendAllText(Path.Combine(cachePath, "events.jsonl"), JsonConvert.SerializeObject(line) + "\n");
         }
 
-        public void SendOnPause(bool value, float a, float b)
+        public void SendOnPause(bool send, float interval, float retry)
         {
-            sendOnPause = value;
-            sendInterval = a;
-            retryDelay = b;
+            sendOnPause = send;
+            sendInterval = interval;
+            retryDelay = retry;
         }
     }
 
