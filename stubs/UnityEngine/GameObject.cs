@@ -87,8 +87,7 @@ namespace UnityEngine
             }
             else
             {
-                bool wasActive = activeInHierarchy;
-                if (wasActive)
+                if (activeInHierarchy)
                     Deactivate();
                 activeSelfFlag = false;
             }
