@@ -481,7 +481,7 @@ public class ResultPanel : PanelBase
             {
                 { "CharacterShownID", shopItemCharacter.ShopItemID }
             };
-            SingletonMonoBehaviour<AnalyticsManager>.Instance.LogFlowEvent("UI_Screen_TryCharacter", analyticContent);
+            SingletonMonoBehaviour<AnalyticsManager>.Instance.LogFlowEvent(AnalyticsManager.EVENT_FLOW_TRY_CHARACTER, analyticContent);
         }
     }
 
@@ -608,7 +608,7 @@ public class ResultPanel : PanelBase
     /// </summary>
     void FreeGift_OnClick()
     {
-        SingletonMonoBehaviour<AnalyticsManager>.Instance.LogFlowEvent("UI_Screen_Free_Gift");
+        SingletonMonoBehaviour<AnalyticsManager>.Instance.LogFlowEvent(AnalyticsManager.EVENT_FLOW_FREE_GIFT);
         ProposalManager.Instance.PickupFreeChest(true);
         SingletonMonoBehaviour<UIManager>.Instance.SetInput(false);
         // IsPopUpActive selects what Escape does in Update. 2 makes Escape do nothing while the
@@ -935,7 +935,7 @@ public class ResultPanel : PanelBase
     /// </summary>
     void RateUs_OnClick()
     {
-        AnalyticsManager.Instance.LogFlowEvent("UI_Screen_Rate");
+        AnalyticsManager.Instance.LogFlowEvent(AnalyticsManager.EVENT_FLOW_RATE);
         RateMeManager.Instance.RateAppAction();
     }
 
@@ -1222,7 +1222,7 @@ public class ResultPanel : PanelBase
     void OnAdToCoin()
     {
         StatisticsManager.Instance.IsPopUpActive = 2;
-        SingletonMonoBehaviour<AnalyticsManager>.Instance.LogFlowEvent("UI_Screen_AdToCoins");
+        SingletonMonoBehaviour<AnalyticsManager>.Instance.LogFlowEvent(AnalyticsManager.EVENT_FLOW_AD_TO_COINS);
         // The reward is granted at once. The result proposal is shown after 0.5 s, which gives the
         // AdToCoins hide animation time to finish.
         int reward = StatisticsManager.Instance.RewardAdToCoin();
@@ -1524,7 +1524,7 @@ public class ResultPanel : PanelBase
             { "CharacterShownID", shopItemCharacter.ShopItemID },
             { "CharacterChosenID", shopItemCharacter.ShopItemID }
         };
-        SingletonMonoBehaviour<AnalyticsManager>.Instance.LogFlowEvent("UI_Screen_TryCharacter", content);
+        SingletonMonoBehaviour<AnalyticsManager>.Instance.LogFlowEvent(AnalyticsManager.EVENT_FLOW_TRY_CHARACTER, content);
     }
 
     /// <summary>

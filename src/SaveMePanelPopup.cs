@@ -370,7 +370,7 @@ public class SaveMePanelPopup : PanelPopup
         {
             { "Revives", StatisticsManager.Instance.ReviveTokens },
         };
-        AnalyticsManager.Instance.LogFlowEvent("UI_Screen_GameoverUI", args);
+        AnalyticsManager.Instance.LogFlowEvent(AnalyticsManager.EVENT_FLOW_GAME_OVER, args);
         StatisticsManager.Instance.SessionHighScore = Mathf.Max(StatisticsManager.Instance.SessionHighScore, StatisticsManager.Instance.Score);
 
 
